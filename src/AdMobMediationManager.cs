@@ -228,7 +228,7 @@ public class AdMobMediationManager : MonoBehaviour
 		Debug.Log("Request Interstitial Adx.");
 	}
 
-	public void ShowInterstitialAdx(System.Action closeCallback) {
+	public void ShowInterstitialAdx(System.Action closeCallback = null) {
 		isPlayInterstitial = true;
 		this.closeCallback = closeCallback;
 
@@ -310,7 +310,7 @@ public class AdMobMediationManager : MonoBehaviour
 		Debug.Log("Request Interstitial.");
 	}
 
-	public void ShowInterstitial(System.Action closeCallback) {
+	public void ShowInterstitial(System.Action closeCallback = null) {
 		isPlayInterstitial = true;
 		this.closeCallback = closeCallback;
 

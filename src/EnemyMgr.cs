@@ -226,7 +226,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
     /// Uses a squared-distance test to avoid a square root. With isPetOrder set, only the enemies
     /// sharing the lowest petOrder found in range are returned.
     /// </summary>
-    public static NpcCharacter[] AreaFindEnemys(Vector3 targetPos, float radius, bool isPetOrder, params NpcCharacter[] excludes)
+    public static NpcCharacter[] AreaFindEnemys(Vector3 targetPos, float radius, bool isPetOrder = false, params NpcCharacter[] excludes)
     {
         int petOrder = int.MaxValue;
         List<NpcCharacter> list = new List<NpcCharacter>();

@@ -172,7 +172,7 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 		SaveData(false);
 	}
 
-	public static bool FirstLoadCloudeLoadData(System.Action<bool> result)
+	public static bool FirstLoadCloudeLoadData(System.Action<bool> result = null)
 	{
 		string key = "CZHFirstLoadData";
 		if (PlayerPrefs.GetInt(key, 0) == 0)
@@ -479,7 +479,7 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 		});
 	}
 
-	public static void CloudeSaveGame(CloudeResult cloudeResult)
+	public static void CloudeSaveGame(CloudeResult cloudeResult = null)
 	{
 		// One static slot per direction; a second save or load begun before the first finishes
 		// replaces the earlier callback.

@@ -262,7 +262,7 @@ public class ItemShop : LobbyMono
             characterItems.Add(shopBuyInfo.targetId, shopItem);
             shopItem.name = shopBuyInfo.Id;
         }
-        tfLists[0].GetComponent<UITable>().repositionNow = true;
+        tfLists[i].GetComponent<UITable>().repositionNow = true;
     }
     #endregion
 

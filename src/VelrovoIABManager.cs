@@ -254,6 +254,8 @@ public class VelrovoIABManager : MonoBehaviour
 	public  void OnRecivedSKUPrice(string skuPricese)
 	{
 		//가격 정보 받기 성공
+		foreach (Dictionary<string, string> sku in LitJson.JsonMapper.ToObject<List<Dictionary<string, string>>>(skuPricese))
+			CashItem.priceInfos[sku["productId"]] = new CashItem.PriceInfo(sku["price"], sku["price_currency_code"]);
 		isInitialized = true;
 	}
 	

@@ -1,0 +1,8 @@
+public enum BuyType
+{
+    Weapon,
+    Character,
+    Pet,
+    Item,
+    Skill
+}

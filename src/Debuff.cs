@@ -1,0 +1,7 @@
+[System.Flags]
+public enum Debuff
+{
+    None = 0,
+    Stun = 1,
+    Freezing = 2
+}

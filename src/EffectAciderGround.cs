@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Acid pool: every tick seconds it hits the controlled character standing within radius for the
+/// spitter's damage, and dries up after lifeTime.
+/// </summary>
+public class EffectAciderGround : MonoBehaviour {
+	public float radius = 1.5f;
+	public float lifeTime = 5f;
+
+	float tick;
+	int damage;
+	float tickTime;
+
+	public void SetEffect(float time, int damage) {
+		tick = time;
+		this.damage = damage;
+		tickTime = 0;
+		Destroy(gameObject, lifeTime);
+	}
+
+	void Update() {
+		if (tick <= 0) {
+			return;
+		}
+		tickTime -= Time.deltaTime;
+		if (tickTime > 0) {
+			return;
+		}
+		PlayerMgr mgr = SingletonMonoBehaviour<PlayerMgr>.Instance;
+		Character target = mgr.alternativeCharacter != null ? (Character)mgr.alternativeCharacter : mgr.playerCharacter;
+		if (target == null) {
+			return;
+		}
+		Vector3 offset = target.transform.position - transform.position;
+		offset.y = 0;
+		if (offset.sqrMagnitude <= radius * radius) {
+			target.Hit(damage, HitType.Normal, false);
+			tickTime = tick;
+		}
+	}
+}

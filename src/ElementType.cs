@@ -1,0 +1,4 @@
+public enum ElementType
+{
+    Normal = 0
+}

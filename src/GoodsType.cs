@@ -1,0 +1,6 @@
+public enum GoodsType
+{
+    None,
+    Gold,
+    Crystal
+}

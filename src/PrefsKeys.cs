@@ -1,0 +1,6 @@
+public enum PrefsKeys
+{
+    Language,
+    is_GDPR_EU_Country,
+    isAgreeGDPR
+}

@@ -1,0 +1,8 @@
+public enum ShopModel
+{
+    Weapon,
+    Character,
+    Pet,
+    Item,
+    Skill
+}
