@@ -35,8 +35,8 @@ public class EffectAciderGround : MonoBehaviour {
 		Vector3 offset = target.transform.position - transform.position;
 		offset.y = 0;
 		if (offset.sqrMagnitude <= radius * radius) {
-			target.Hit(damage, HitType.Normal, false);
 			tickTime = tick;
+			target.Hit(damage, HitType.Normal, false);
 		}
 	}
 }

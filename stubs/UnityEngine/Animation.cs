@@ -1,9 +1,20 @@
-// Stand-in for the Unity engine (UnityEngine animation): Animator records parameters and triggers; legacy Animation plays named states.
+// Stand-in for the Unity engine (UnityEngine animation): Animator records parameters and triggers and sends the
+// controller's clip events; legacy Animation plays named states.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class RuntimeAnimatorController : Object { }
+	// The controller asset's clip events as data: the state reached by a trigger/bool/Play of that name sends
+	// function(intParameter) to the animator's object time seconds (scaled) after it starts.
+	public class RuntimeAnimatorController : Object
+	{
+		internal class ClipEvent { internal int state; internal float time; internal string function; internal int parameter; }
+		internal List<ClipEvent> events = new List<ClipEvent>();
+		public void AddEvent(string trigger, float time, string function, int intParameter)
+		{
+			events.Add(new ClipEvent { state = Animator.StringToHash(trigger), time = time, function = function, parameter = intParameter });
+		}
+	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -18,6 +29,30 @@ namespace UnityEngine
 		readonly List<int> triggers = new List<int>();
 		/// <summary>Hash of the state last asked for by Play/CrossFade (0 if none).</summary>
 		[field: System.NonSerialized] public int playedStateHash { get; private set; }
+		// events of the state playing now: time left, event
+		[System.NonSerialized] List<KeyValuePair<float, RuntimeAnimatorController.ClipEvent>> pending = new List<KeyValuePair<float, RuntimeAnimatorController.ClipEvent>>();
+
+		// entering a state with clip events drops those of the state before (as a transition does)
+		void Enter(int state)
+		{
+			if (runtimeAnimatorController == null || !runtimeAnimatorController.events.Exists(e => e.state == state)) return;
+			pending.Clear();
+			foreach (RuntimeAnimatorController.ClipEvent e in runtimeAnimatorController.events)
+				if (e.state == state) pending.Add(new KeyValuePair<float, RuntimeAnimatorController.ClipEvent>(e.time, e));
+		}
+
+		internal override void EngineUpdate()
+		{
+			for (int i = 0; i < pending.Count; i++)
+			{
+				RuntimeAnimatorController.ClipEvent e = pending[i].Value;
+				float left = pending[i].Key - Time.deltaTime;
+				pending[i] = new KeyValuePair<float, RuntimeAnimatorController.ClipEvent>(left, e);
+				if (left > 0f) continue;
+				pending.RemoveAt(i--);
+				gameObject.SendMessage(e.function, e.parameter, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 
 		// Unity's StringToHash is a CRC-32 of the name
 		public static int StringToHash(string name)
@@ -39,16 +74,16 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
 		public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
 		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public void SetBool(int id, bool value) { bools[id] = value; }
-		public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
+		public void SetBool(int id, bool value) { bools[id] = value; if (value) Enter(id); }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) ? v : triggers.Contains(id); }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-		public void SetTrigger(int id) { if (!triggers.Contains(id)) triggers.Add(id); }
+		public void SetTrigger(int id) { if (!triggers.Contains(id)) triggers.Add(id); Enter(id); }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { triggers.Remove(id); }
 		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { playedStateHash = StringToHash(stateName); }
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { playedStateHash = stateNameHash; }
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Play(StringToHash(stateName)); }
+		public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { playedStateHash = stateNameHash; Enter(stateNameHash); }
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName); }
 		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1) { Play(stateNameHash); }
 		public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); }

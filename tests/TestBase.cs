@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Facebook.Unity;
+using GoogleMobileAds.Api;
+using GooglePlayGames;
+using UnityEngine;
+
+// Each test starts in a fresh world: its own persistent data folder, the host reset, the stand-ins' and the
+// game's static run state back to the start (the tables stay loaded), the scene builders registered.
+public abstract class TestBase
+{
+	protected readonly string dataPath;
+
+	protected TestBase()
+	{
+		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+		Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+		Host.Reset();
+
+		if (Social.Active is PlayGamesPlatform) ((PlayGamesPlatform)Social.Active).SignOut();
+		Social.Active = null;
+		PlayGamesPlatform.SavedGames.Clear(); PlayGamesPlatform.Scores.Clear(); PlayGamesPlatform.Achievements.Clear();
+		SetStatic(typeof(FB), "IsInitialized", false);
+		FB.LoggedEvents.Clear();
+		AdBase.FailingUnits.Clear(); AdBase.SilentUnits.Clear(); RewardBasedVideoAd.ViewerSkips = false;
+
+		foreach (string p in new[] { "playerData", "optionData", "rankingDatas", "ingameData", "ingameSaveCallback", "cloudeSaveResult", "cloudeLoadResult" })
+			SetStatic(typeof(GameDataMgr), p, null);
+		GameDataMgr.isContinueState = false; GameDataMgr.IsLoadedGame = false; GameDataMgr.stageID = 0;
+		Common.userCountryCode = Common.gdprCountryCode = "none"; Common.isGDPRCountry = false;
+		TableMgr.CurrentLocalize = -1;
+		IngameMgr.isResult = false;
+		CashItem.priceInfos.Clear();
+		SetStatic(typeof(UIFadeInOut), "isTouchLock", false);
+		((Dictionary<string, UnityEngine.Object>)typeof(ResourceMgr).GetField("assets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+
+		Scenes.Register();
+	}
+
+	// a static field or property, public or not
+	protected static void SetStatic(Type t, string name, object value)
+	{
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		FieldInfo f = t.GetField(name, all);
+		if (f != null) f.SetValue(null, value);
+		else t.GetProperty(name, all).SetValue(null, value);
+	}
+
+	protected static void Click(GameObject go) { go.SendMessage("OnClick"); Host.Frame(); }
+	protected static void Run(float seconds) { Host.Run(seconds); }
+	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	protected static void LoadSceneAndRun(int index, float seconds = 1f)
+	{
+		Host.LoadScene(index);
+		Host.Run(seconds);
+	}
+}
