@@ -27,7 +27,7 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
         Weapon weapon = character.weapon;
-        if (isAttack || weapon == null || weapon.ability == null || character.Overheat <= 0)
+        if (isAttack || weapon == null || weapon.ability == null)
             return;
 
         character.Overheat = Mathf.Max(0f, character.Overheat - weapon.ability.GetValue(Weapon.Ability.GunValue.Cooling) * Time.deltaTime);

@@ -50,7 +50,7 @@ public class UIGropupController : MonoBehaviour
 		// Stores the inverse of the desired state so the SetActive call below sets the children to
 		// match the current alpha.
 		isActive = canvasGroup.alpha <= 0f;
-		SetActive(isActive);
+		SetActive(!isActive);
 	}
 	
 	void Update()

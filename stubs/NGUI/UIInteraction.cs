@@ -32,7 +32,7 @@ public class UIToggle : UIWidgetContainer
 	public int group;
 	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	bool mIsActive;
+	bool mIsActive, mStarted;
 
 	// As NGUI: a toggle of a group cannot be switched off unless optionCanBeNone.
 	public bool value
@@ -44,6 +44,8 @@ public class UIToggle : UIWidgetContainer
 	public void Set(bool state)
 	{
 		if (mIsActive == state) return;
+		// As NGUI: before its Start a toggle only takes the state (no group, no onChange).
+		if (!mStarted) { mIsActive = state; return; }
 		if (group != 0 && state)
 		{
 			foreach (UIToggle t in list.ToArray())
@@ -56,6 +58,7 @@ public class UIToggle : UIWidgetContainer
 		current = prev;
 	}
 
+	void Start() { mStarted = true; }
 	void OnEnable() { list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 	void OnClick() { if (enabled) value = !value; }

@@ -1,0 +1,68 @@
+using System;
+using System.Threading;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class BootTests : TestBase
+{
+	// frames until done (at most a minute of game time); the clock moves on a little each frame for the web requests
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 3600 && !done(); i++) { Host.Frame(); Thread.Sleep(1); }
+	}
+
+	static int SceneIndex { get { return SceneManager.GetActiveScene().buildIndex; } }
+
+	static void BootToLobby()
+	{
+		RunUntil(() => SceneIndex >= 2);
+		Run(1f);
+	}
+
+	[Fact]
+	public void J01_BootToLobby_PassesIntroAndLogo_StartsServicesOnce()
+	{
+		Host.LoadScene(0);
+		Host.Frame();
+		Assert.Equal(0, SceneIndex);
+		BootToLobby();
+
+		Assert.Contains(SceneIndex, new[] { 2, 3 });
+		Assert.True(LobbyMain._instance != null && LobbyMain._instance.isActiveAndEnabled);
+		Assert.True(TableMgr.isLoad);
+		Assert.NotNull(GameDataMgr.playerData);
+		Assert.Equal("us", Common.gdprCountryCode);
+		Assert.True(CubeZWarNative.Instance.isInit);
+		Assert.True(FB.IsInitialized);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<AdMobMediationManager>());
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<VelrovoIABManager>());
+
+		// a restart boots again through the intro and the logo; the services are not started a second time
+		Common.GameRestart();
+		Host.Frame();
+		Assert.Equal(0, SceneIndex);
+		BootToLobby();
+		Assert.Contains(SceneIndex, new[] { 2, 3 });
+		Assert.Single(FB.LoggedEvents, e => e.Name == AppEventName.ActivatedApp);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<AdMobMediationManager>());
+	}
+
+	[Fact]
+	public void Boot_GDPRCountryWithoutConsent_StopsOnIntroPanelUntilAgreed()
+	{
+		Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+		Host.LoadScene(0);
+		Run(5f);
+
+		GDPRController gdpr = Find<GDPRController>();
+		Assert.Equal(0, SceneIndex);
+		Assert.True(gdpr.introGDPRCheckObject.activeInHierarchy);
+		Assert.False(gdpr.loadingUI.activeSelf);
+
+		Click(gdpr.introGDPRCheckObject.transform.Find("Agree").gameObject);
+		Assert.Equal(1, SceneIndex);
+		Assert.True(Prefs.GetBoolean(PrefsKeys.isAgreeGDPR, false));
+	}
+}
