@@ -83,7 +83,6 @@ public static partial class Scenes
 			Transform ui = Go("UI Root", null, typeof(UIRoot)).transform;
 			Go("Camera", ui, typeof(Camera), typeof(UICamera));
 			Go("PlayerMgr", null).AddComponent<PlayerMgr>();
-			Go("EnemyMgr", null).AddComponent<EnemyMgr>().enemyIcon = Prefab(null, "EnemyIcon", typeof(UISprite), typeof(UIEnemyPositionIcon));
 
 			JoystickController joy = Part<JoystickController>("JoystickController", ui);
 			joy.moveJoystick = Part<UIJoystick>("MoveJoystick", joy.transform);
@@ -107,13 +106,17 @@ public static partial class Scenes
 			// starts active: its Start hides it
 			IngameOption option = Part<IngameOption>("IngameOption", ui);
 			option.ingameMgr = mgr;
+			// the music: the one source the effect volume spares
+			option.backgroundSound = Go("UI Ingame", ui, typeof(AudioSource)).GetComponent<AudioSource>();
+			option.backgroundSound.clip = new AudioClip { name = "Ingame", length = 60f };
+			option.backgroundSound.loop = true;
 			foreach (string m in new[] { "ClickUserSaveButton", "ClickShadowEffect", "ClickEffectSound", "ClickEffectBackground", "ClickExit" })
 				Button(option.transform, option, m);
 			Button(option.transform, hud, "ClickOptionClose");
 			hud.ingameOption = option;
 
 			PlayerAbilityMgr ability = Go("PlayerAbilityMgr", ui, typeof(UIPanel), typeof(Animation)).AddComponent<PlayerAbilityMgr>();
-			ability.LevelExp.AddRange(new[] { 20, 40, 70, 100, 150, 200 });
+			ability.LevelExp.AddRange(new[] { 50, 100, 150, 200, 300, 400 });
 			ability.caseAbilitys = new UIAbilityCase[3];
 			for (int i = 0; i < 3; i++)
 			{
@@ -123,11 +126,14 @@ public static partial class Scenes
 				ability.caseAbilitys[i] = c;
 			}
 			ability.continueGameCount = Part<ContinueGameCount>("ContinueGameCount", ability.transform);
+			// after PlayerAbilityMgr (the scene's script order): a continued run places its enemies, under the UI camera,
+			// once PlayerAbilityMgr has lifted the touch lock at the same end of frame
+			Go("EnemyMgr", null).AddComponent<EnemyMgr>().enemyIcon = Prefab(null, "EnemyIcon", typeof(UISprite), typeof(UIEnemyPositionIcon));
 
 			IngameResult result = Go("IngameResult", ui).AddComponent<IngameResult>();
 			result.ingameMgr = mgr;
 			result.rankingItem = Part<RankingItem>("RankingItem", result.transform);
-			result.btAD = Button(result.transform, result, "ClickAD");
+			result.btAD = Button(result.transform, result, "ShowRewardAds");
 			Go("Glow", result.btAD.transform, typeof(TweenAlpha));
 			Button(result.transform, result, "ClickLobby");
 			Host.FillBlankReferences(result);
@@ -277,6 +283,7 @@ public static partial class Scenes
 		{
 			GameObject go = Go("Attack", enemy.transform);
 			Box(go, center, size, true);
+			go.AddComponent<Rigidbody>().isKinematic = true;
 			go.AddComponent<SingleHitCollider>();
 			NpcAttackDefault a = go.AddComponent<NpcAttackDefault>();
 			a.hitTags = new[] { "Player" };

@@ -1,6 +1,6 @@
 // The lobby scene (build indexes 2 and 3) as the scene file wires it: LobbyMain with its menu, the option screen,
 // language popup, cash shop, item shop, reward box, random machine, popups and quit panel; the lobby's preview
-// (PlayerMgr); and the prefabs the lobby loads by name under ResourceMgr's paths (blank but for the game's parts).
+// (PlayerMgr); and the shop models the lobby loads by name under ResourceMgr's paths.
 using UnityEngine;
 
 public static partial class Scenes
@@ -9,11 +9,7 @@ public static partial class Scenes
 	{
 		Host.RegisterScene(2, "Lobby", BuildLobby);
 		Host.RegisterScene(3, "Lobby_X_MAS", BuildLobby);
-		foreach (string skin in new[] { "BusniessMan_01", "PoliceMan_01" })
-			Host.RegisterAsset("Prefabs/Character/" + skin, PlayerPrefab(skin));
-		WeaponPrefab<Gun>("Weapon_Gun");
-		WeaponPrefab<Shotgun>("Weapon_Shotgun");
-		ModelPrefab("Prefabs/Pet/", "Drone_01").AddComponent<PetAI>();
+		// the character, weapon and pet prefabs the preview and the cards show are the in-game ones (IngameScene.cs)
 		for (int i = 1; i <= 7; i++) ModelPrefab("Prefabs/ShopItem/", "Item_00" + i);
 		ModelPrefab("Prefabs/ShopSkill/", "Skill_01");
 		ModelPrefab("Prefabs/ShopSkill/", "Skill_02");
@@ -206,34 +202,10 @@ public static partial class Scenes
 	}
 
 	// a display model: the root, and child 0 holding the offset the shop applies
-	static GameObject ModelPrefab(string path, string name)
+	static void ModelPrefab(string path, string name)
 	{
 		GameObject p = Host.CreatePrefab(name);
 		ChildOf(p, "Model");
 		Host.RegisterAsset(path + name, p);
-		return p;
-	}
-
-	static void WeaponPrefab<T>(string modelName) where T : Weapon
-	{
-		GameObject p = ModelPrefab("Prefabs/Weapon/", modelName);
-		p.AddComponent<RaycastHitCollider>();
-		p.AddComponent<T>();
-	}
-
-	// the whole player of a skin: collider and sound on the root, its parts and scripts, the skin's animator
-	static GameObject PlayerPrefab(string skin)
-	{
-		GameObject p = Host.CreatePrefab(skin);
-		p.tag = "Player";
-		p.AddComponent<BoxCollider>();
-		p.AddComponent<AudioSource>();
-		p.AddComponent<PlayerParts>();
-		p.AddComponent<PlayerController>();
-		p.AddComponent<PlayerCharacter>();
-		p.AddComponent<PlayerSkill>();
-		ChildOf(ChildOf(p, "Skin"), "RightHand");
-		p.transform.GetChild(0).gameObject.AddComponent<Animator>();
-		return p;
 	}
 }

@@ -285,11 +285,12 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 	private void EnemyCreateCheck(string id)
 	{
 		// With more than 10 enemies on the field, a kill respawns only its own type, and only if
-		// that type's budget is left. With 10 or fewer, every type is filled up to its totalCount.
+		// that type's budget is left (a type of an earlier wave has none). With 10 or fewer, every type
+		// is filled up to its totalCount.
 		if (fieldEnemyCount > 10) {
-			EnemyCountInfo info = maxEnemyCounts[id];
+			EnemyCountInfo info;
 
-			if (info.info.totalCount > info.count) {
+			if (maxEnemyCounts.TryGetValue(id, out info) && info.info.totalCount > info.count) {
 				SettingEnemy(info.info.enemyId, info.info.level, info.info.tag);
 				info.count++;
 			}

@@ -83,6 +83,8 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
 
     void Awake()
     {
+        // Set here, not on the first Instance read: EnemyDead gives experience only while _instance is set.
+        _instance = this;
         GetComponent<UIPanel>().alpha = 1.0f;
 
         anim = GetComponent<Animation>();

@@ -7,11 +7,14 @@ using UnityEngine;
 using Xunit;
 
 // The lobby jobs J02-J10 driven through the lobby scene the example builds, then the rules they rest on.
-public class LobbyJobsTests : TestBase
+public class LobbyJobsTests : TestBase, IDisposable
 {
 	readonly StringWriter errors = new StringWriter();
+	readonly TextWriter stderr = Console.Error;
 
+	// what the game logs as errors is kept to be checked
 	public LobbyJobsTests() { Console.SetError(errors); }
+	public void Dispose() { Console.SetError(stderr); }
 
 	static GameDataMgr.PlayerData Player { get { return GameDataMgr.playerData; } }
 	static LobbyMain Main { get { return LobbyMain._instance; } }
@@ -41,7 +44,7 @@ public class LobbyJobsTests : TestBase
 	const string ChooseOk = "LobbyPopup/goPopup/goChoose/btChooseAccept";
 	const string ChooseCancel = "LobbyPopup/goPopup/goChoose/btChooseCancel";
 
-	void NoErrors() { Assert.Equal(string.Empty, errors.ToString()); }
+	void NoErrors() { Assert.True(errors.ToString().Length == 0, errors.ToString()); }
 
 	[Fact]
 	public void J02_GDPR_ConsentAtIntroAndFromSettings()
@@ -140,9 +143,12 @@ public class LobbyJobsTests : TestBase
 		OpenLobby();
 		LobbyOption o = Find<LobbyOption>();
 		Assert.Equal("Sign In", o.lbSignInOut.text);
+		Player.gold = 1234;
 		Tap("Option/SignInOut");
 		Assert.Equal("Sign Out", o.lbSignInOut.text);
 		Assert.True(GameDataMgr.isGoogleLogin);
+		// the first sign-in finds no cloud data, so the local data goes up
+		Assert.Equal(1234, CustomMathf.DeserializeFromByte<GameDataMgr.PlayerData>(PlayGamesPlatform.SavedGames["CloudeData.sav"]).gold);
 		Tap("Option/SignInOut");
 		Assert.Equal("Sign In", o.lbSignInOut.text);
 		Assert.False(GameDataMgr.isGoogleLogin);
@@ -315,12 +321,12 @@ public class LobbyJobsTests : TestBase
 	[Fact]
 	public void J09_RewardBox_OpenShowsRewardAndWaitCloseCredits()
 	{
-		OpenLobby();
+		GameDataMgr.LoadData();
 		Player.indemnificationCount = 4;
 		Player.indemnificationTakeTicks = DateTime.Now.AddHours(-2).Ticks;
+		OpenLobby();
 		int gold = Player.gold, shown = 0;
 		AdMobMediationManager.Instance._Interstitial_Adx.OnAdOpening += (s, e) => shown++;
-		Run(0.1f);
 		Tap("Menu/RewardBox");
 		Tap("Indemnification/Box/Open");
 		Run(1.5f);
@@ -457,14 +463,15 @@ public class LobbyJobsTests : TestBase
 	[Fact]
 	public void RewardBox_ClosedUntilItsWaitAndCountStopsAtTheCap()
 	{
-		OpenLobby();
+		GameDataMgr.LoadData();
 		Player.indemnificationCount = 4;
 		Player.indemnificationTakeTicks = DateTime.Now.AddMinutes(-59).Ticks;
-		Run(0.1f);
+		OpenLobby();
 		Click(Ui("Menu/RewardBox"));
 		Assert.False(Shown("Indemnification"));
 		Assert.False(Main.btIndemnification.isEnabled);
 
+		// the lobby rechecks while the box is closed
 		Player.indemnificationCount = 18;
 		Player.indemnificationTakeTicks = DateTime.Now.AddHours(-6).Ticks;
 		Run(0.1f);

@@ -29,7 +29,7 @@ public abstract class TestBase
 
 		foreach (string p in new[] { "playerData", "optionData", "rankingDatas", "ingameData", "ingameSaveCallback", "cloudeSaveResult", "cloudeLoadResult" })
 			SetStatic(typeof(GameDataMgr), p, null);
-		GameDataMgr.isContinueState = false; GameDataMgr.IsLoadedGame = false; GameDataMgr.stageID = 0;
+		GameDataMgr.isContinueState = false; GameDataMgr.IsLoadedGame = false; GameDataMgr.stageID = 0; GameDataMgr.currentLoadLevel = default(GameDataMgr.Scene);
 		Common.userCountryCode = Common.gdprCountryCode = "none"; Common.isGDPRCountry = false;
 		TableMgr.CurrentLocalize = -1;
 		IngameMgr.isResult = false;

@@ -133,6 +133,22 @@ public class UiControlTests : TestBase
 
 	static UIAnchor[] Anchor() { return new[] { new GameObject("Anchor").AddComponent<UIAnchor>() }; }
 
+	// the game camera at z -10 looking at an enemy 100 units to the right (off screen), an icon on it
+	static UIEnemyPositionIcon NewEnemyIcon(out Zombie zombie)
+	{
+		NewUICamera();
+		GameObject eye = new GameObject("PlayerCamera");
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+		zombie = new GameObject("Zombie").AddComponent<Zombie>();
+		zombie.transform.position = new Vector3(100, 0, 0);
+		GameObject go = new GameObject("Icon");
+		go.AddComponent<UISprite>();
+		UIEnemyPositionIcon icon = go.AddComponent<UIEnemyPositionIcon>();
+		icon.SetTarget(zombie, "enemy");
+		return icon;
+	}
+
 	[Fact]
 	public void J29_SmallUiControls()
 	{
@@ -201,19 +217,11 @@ public class UiControlTests : TestBase
 
 		Screen.width = 1280;
 		Screen.height = 720;
-		NewUICamera();
-		GameObject eye = new GameObject("PlayerCamera");
-		eye.tag = "MainCamera";
-		eye.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
-		Zombie zombie = new GameObject("Zombie").AddComponent<Zombie>();
-		zombie.transform.position = new Vector3(100, 0, 0);
-		GameObject iconGo = new GameObject("Icon");
-		UISprite sprite = iconGo.AddComponent<UISprite>();
-		UIEnemyPositionIcon icon = iconGo.AddComponent<UIEnemyPositionIcon>();
-		icon.SetTarget(zombie, "enemy");
+		Zombie zombie;
+		UIEnemyPositionIcon icon = NewEnemyIcon(out zombie);
 		icon.isShow = true;
 		Host.Frame();
-		Assert.True(sprite.enabled);
+		Assert.True(icon.GetComponent<UISprite>().enabled);
 		Assert.Equal(new Vector3(610, 0, 0), icon.transform.localPosition);
 		zombie.Dead();
 		Host.Frame();
@@ -221,24 +229,23 @@ public class UiControlTests : TestBase
 	}
 
 	[Fact]
-	public void InventorySlot_TapClicksAndDropBackHides()
+	public void InventorySlot_EmptyDoesNotDragTapClicksDropBackHides()
 	{
 		Receiver r = NewReceiver();
 		UIInventorySlot slot = NewSlot(r);
 		slot.OnPointerDown(At(100, 100));
 		slot.OnDrag(At(100, 200));
-		slot.OnPointerUp(At(100, 200));
 		Assert.False(slot.draggingIcon.activeSelf);
 		slot.SetSlot(7);
+		slot.OnPointerDown(At(100, 100));
+		slot.OnPointerUp(At(100, 100));
 		slot.OnPointerDown(At(100, 100));
 		slot.OnDrag(At(100, 160));
 		slot.OnDrag(At(100, 120));
 		Assert.False(slot.draggingIcon.activeSelf);
 		Assert.True(slot.itemImage.enabled);
 		slot.OnPointerUp(At(100, 120));
-		slot.OnPointerDown(At(100, 100));
-		slot.OnPointerUp(At(100, 100));
-		Assert.Equal(new[] { "OnClickSlot", "InventoryHideCancel", "InventoryHide", "OnClickSlot" }, r.got);
+		Assert.Equal(new[] { "OnClickSlot", "InventoryHideCancel", "InventoryHide" }, r.got);
 	}
 
 	[Fact]
@@ -269,16 +276,9 @@ public class UiControlTests : TestBase
 	[Fact]
 	public void EnemyIcon_HiddenWhileTargetInViewOrNotShown()
 	{
-		NewUICamera();
-		GameObject eye = new GameObject("PlayerCamera");
-		eye.tag = "MainCamera";
-		eye.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
-		Zombie zombie = new GameObject("Zombie").AddComponent<Zombie>();
-		zombie.transform.position = new Vector3(100, 0, 0);
-		GameObject iconGo = new GameObject("Icon");
-		UISprite sprite = iconGo.AddComponent<UISprite>();
-		UIEnemyPositionIcon icon = iconGo.AddComponent<UIEnemyPositionIcon>();
-		icon.SetTarget(zombie, "enemy");
+		Zombie zombie;
+		UIEnemyPositionIcon icon = NewEnemyIcon(out zombie);
+		UISprite sprite = icon.GetComponent<UISprite>();
 		Host.Frame();
 		Assert.False(sprite.enabled);
 		icon.isShow = true;

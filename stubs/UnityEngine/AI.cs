@@ -39,7 +39,8 @@ namespace UnityEngine.AI
 			Vector3 pos = transform.position, to = _destination - pos;
 			float dist = to.magnitude;
 			if (dist <= stoppingDistance || dist < 1E-05f) return;
-			Vector3 next = Vector3.MoveTowards(pos, _destination, Mathf.Min(speed * dt, dist - stoppingDistance));
+			// a whole step, as Unity's agent: it comes to rest inside the stopping distance, not on its edge
+			Vector3 next = Vector3.MoveTowards(pos, _destination, speed * dt);
 			velocity = (next - pos) / dt;
 			if (updatePosition) transform.position = next;
 			Vector3 flat = new Vector3(to.x, 0f, to.z);
