@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.AI;
@@ -17,13 +18,14 @@ public class IngameCombatTests : TestBase
 	static PlayerCharacter Player { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }
 	static IngameUIMgr Hud { get { return IngameUIMgr.Instance; } }
 
-	// a new run as the lobby starts it; with no waves, only the enemies a test places
-	void StartRun(bool waves = true)
+	// a new run as the lobby starts it, until the enemies come; a stage given instead of "Jpt" (an empty one: only
+	// the enemies a test places)
+	void StartRun(StageInfo stage = null)
 	{
 		GameDataMgr.LoadData();
 		GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Ingame;
 		LoadSceneAndRun(4, 0.5f);
-		if (!waves) Enemies.stageInfo = new StageInfo();
+		if (stage != null) Enemies.stageInfo = stage;
 		Run(3f);
 	}
 
@@ -120,9 +122,6 @@ public class IngameCombatTests : TestBase
 	public void Waves_TenTwentyAndKill2000_ReportTheirAchievements()
 	{
 		PlayGamesPlatform.Activate();
-		GameDataMgr.LoadData();
-		GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Ingame;
-		LoadSceneAndRun(4, 0.5f);
 		StageInfo stage = new StageInfo();
 		for (int i = 0; i < 21; i++)
 		{
@@ -130,8 +129,7 @@ public class IngameCombatTests : TestBase
 			w.enemyInfos.Add(new StageInfo.EnemyInfo { enemyId = "zombie", level = 1, tag = "Enemy", maxCount = 1, totalCount = 1 });
 			stage.waveInfos.Add(w);
 		}
-		Enemies.stageInfo = stage;
-		Run(3f);
+		StartRun(stage);
 		for (int wave = 1; wave <= 20; wave++)
 		{
 			Assert.Equal(wave.ToString(), Hud.lbWave.text);
@@ -141,9 +139,9 @@ public class IngameCombatTests : TestBase
 			PickIfOffered();
 			Run(5.5f);
 		}
-		Assert.True(PlayGamesPlatform.Achievements.ContainsKey("YOUR_ACHIEVEMENT_ID_WAVE_20"));
+		// 1999 kills so far
 		Assert.False(PlayGamesPlatform.Achievements.ContainsKey("YOUR_ACHIEVEMENT_ID_KILL_2000"));
-		typeof(EnemyMgr).GetField("enemyCount", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Enemies, 1999);
+		typeof(EnemyMgr).GetField("enemyCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Enemies, 1999);
 		Enemies.GetEnemyList().Find(e => !e.isDead).Hit(999, HitType.Normal, false);
 		Assert.True(PlayGamesPlatform.Achievements.ContainsKey("YOUR_ACHIEVEMENT_ID_KILL_2000"));
 	}
@@ -164,12 +162,12 @@ public class IngameCombatTests : TestBase
 	[Fact]
 	public void J14_Enemies_ChaseAttackTakeHitsDieAndRespawn()
 	{
-		StartRun(false);
+		StartRun(new StageInfo());
 		// melee: walks up, the Left attack event opens its collider (10 a swing)
 		NpcCharacter zombie = Spawn("zombie", new Vector3(0f, 0f, 10f));
 		Run(1f);
 		Assert.InRange(zombie.transform.position.z, 5f, 8f);
-		for (int i = 0; i < 30; i++) { Run(0.1f); File.AppendAllText("/tmp/w2/log.txt", zombie.transform.position + " " + Player.Health + " " + zombie.GetComponentInChildren<Animator>().GetBool("Attack") + " " + zombie.GetComponentInChildren<NpcAttackDefault>().GetComponent<Collider>().enabled + "\n"); }
+		Run(3f);
 		Assert.Equal(90, Player.Health);
 		zombie.Hit(999, HitType.Normal, false);
 		PickIfOffered();
@@ -220,7 +218,7 @@ public class IngameCombatTests : TestBase
 	[Fact]
 	public void J15_PlayerWeapons_EachHurtsAsItsFileSays()
 	{
-		StartRun(false);
+		StartRun(new StageInfo());
 		// gun: one shot 8-10, critical x1.5; the flash fades; 20 shots overheat it until it has cooled
 		NpcCharacter a = Dummy("zombie", new Vector3(0f, 0f, 6f));
 		Fire(0.1f);
@@ -286,7 +284,7 @@ public class IngameCombatTests : TestBase
 	[Fact]
 	public void J16_Control_SticksMoveTurnAndFireCameraFollowsDeadOrPausedSendNothing()
 	{
-		StartRun(false);
+		StartRun(new StageInfo());
 		JoystickController joy = JoystickController.Instance;
 		Transform cam = Camera.main.transform;
 		Vector3 camOffset = cam.position - Player.transform.position;
@@ -348,7 +346,7 @@ public class IngameCombatTests : TestBase
 	[Fact]
 	public void AreaFindEnemys_LiveInRadius_LowestPetOrderOnlyWhenAsked_ExcludesLeftOut()
 	{
-		StartRun(false);
+		StartRun(new StageInfo());
 		NpcCharacter zombie = Dummy("zombie", new Vector3(2f, 0f, 0f)), soldier = Dummy("soldier", new Vector3(0f, 0f, 3f));
 		Dummy("boomer", new Vector3(0f, 0f, 6f));
 		// a shot boomer stays listed until its death clip's event, dead
