@@ -10,10 +10,6 @@ using Xunit;
 // J13-J16: waves, enemies, player weapons and control in the Ingame scene, then the rules they rest on.
 public class IngameCombatTests : TestBase
 {
-	readonly StringWriter errors = new StringWriter();
-
-	public IngameCombatTests() { Console.SetError(errors); }
-
 	static EnemyMgr Enemies { get { return SingletonMonoBehaviour<EnemyMgr>.Instance; } }
 	static PlayerCharacter Player { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }
 	static IngameUIMgr Hud { get { return IngameUIMgr.Instance; } }
@@ -81,7 +77,6 @@ public class IngameCombatTests : TestBase
 		Run(1.5f);
 	}
 
-	void NoErrors() { Assert.Equal("", errors.ToString()); }
 
 	[Fact]
 	public void J13_Waves_SpawnAroundPlayerCountKillsRespawnInBudgetBreakNextWave()

@@ -11,10 +11,6 @@ using Xunit;
 // J17-J22: level-up, radar and HUD, skills, pets, in-game options, death/revival/result; then the rules they rest on.
 public class IngameJobsTests : TestBase
 {
-	readonly StringWriter errors = new StringWriter();
-
-	public IngameJobsTests() { Console.SetError(errors); }
-
 	static PlayerCharacter Player { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }
 	static PlayerAbilityMgr Abilities { get { return PlayerAbilityMgr.Instance; } }
 	static List<NpcCharacter> Enemies { get { return SingletonMonoBehaviour<EnemyMgr>.Instance.GetEnemyList(); } }
@@ -100,7 +96,6 @@ public class IngameJobsTests : TestBase
 		}
 	}
 
-	void NoErrors() { Assert.Equal("", errors.ToString()); }
 
 	[Fact]
 	public void J17_LevelUp_KillsGiveExperienceLevelRefillsHealthOffersDistinctPicksThatRaiseTheAbility()

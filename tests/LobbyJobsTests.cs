@@ -7,14 +7,8 @@ using UnityEngine;
 using Xunit;
 
 // The lobby jobs J02-J10 driven through the lobby scene the example builds, then the rules they rest on.
-public class LobbyJobsTests : TestBase, IDisposable
+public class LobbyJobsTests : TestBase
 {
-	readonly StringWriter errors = new StringWriter();
-	readonly TextWriter stderr = Console.Error;
-
-	// what the game logs as errors is kept to be checked
-	public LobbyJobsTests() { Console.SetError(errors); }
-	public void Dispose() { Console.SetError(stderr); }
 
 	static GameDataMgr.PlayerData Player { get { return GameDataMgr.playerData; } }
 	static LobbyMain Main { get { return LobbyMain._instance; } }
@@ -44,7 +38,6 @@ public class LobbyJobsTests : TestBase, IDisposable
 	const string ChooseOk = "LobbyPopup/goPopup/goChoose/btChooseAccept";
 	const string ChooseCancel = "LobbyPopup/goPopup/goChoose/btChooseCancel";
 
-	void NoErrors() { Assert.True(errors.ToString().Length == 0, errors.ToString()); }
 
 	[Fact]
 	public void J02_GDPR_ConsentAtIntroAndFromSettings()

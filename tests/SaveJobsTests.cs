@@ -8,15 +8,8 @@ using Xunit;
 
 // J11, J12, J23: saving, the manual save slot and continuing a run, through the scenes the example builds; then the
 // rules they rest on (load defaults, when pause and quit save, the slot's kept fields, the ranking, a failed cloud load).
-public class SaveJobsTests : TestBase, IDisposable
+public class SaveJobsTests : TestBase
 {
-	readonly StringWriter errors = new StringWriter();
-	readonly TextWriter stderr = Console.Error;
-
-	public SaveJobsTests() { Console.SetError(errors); }
-	public void Dispose() { Console.SetError(stderr); }
-
-	void NoErrors() { Assert.True(errors.ToString().Length == 0, errors.ToString()); }
 
 	static GameDataMgr.PlayerData Player { get { return GameDataMgr.playerData; } }
 	static PlayerCharacter Hero { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }

@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 // J24 ads, J25 app events, J26 device language and country, J27 more games.
-public class ServiceJobsTests : TestBase, IDisposable
+public class ServiceJobsTests : TestBase
 {
 	const string AdxBanner = "YOUR_ADX_BANNER_UNIT_ID", AdxInterstitial = "YOUR_ADX_INTERSTITIAL_UNIT_ID", Rewarded = "YOUR_ADMOB_REWARDED_UNIT_ID";
 
@@ -228,8 +228,9 @@ public class ServiceJobsTests : TestBase, IDisposable
 		}) { IsBackground = true }.Start();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
+		base.Dispose();
 		Environment.SetEnvironmentVariable("WWW_REWRITE", null);
 		if (server != null) server.Close();
 	}

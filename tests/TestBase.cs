@@ -6,12 +6,16 @@ using Facebook.Unity;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
+using Xunit;
 
 // Each test starts in a fresh world: its own persistent data folder, the host reset, the stand-ins' and the
 // game's static run state back to the start (the tables stay loaded), the scene builders registered.
-public abstract class TestBase
+public abstract class TestBase : IDisposable
 {
 	protected readonly string dataPath;
+	// what the game logs as errors, kept to be checked by NoErrors
+	readonly StringWriter errors = new StringWriter();
+	readonly TextWriter stderr = Console.Error;
 
 	protected TestBase()
 	{
@@ -38,7 +42,12 @@ public abstract class TestBase
 		((Dictionary<string, UnityEngine.Object>)typeof(ResourceMgr).GetField("assets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 
 		Scenes.Register();
+		Console.SetError(errors);
 	}
+
+	public virtual void Dispose() { Console.SetError(stderr); }
+
+	protected void NoErrors() { Assert.True(errors.ToString().Length == 0, errors.ToString()); }
 
 	// a static field or property, public or not
 	protected static void SetStatic(Type t, string name, object value)
