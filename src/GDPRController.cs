@@ -260,6 +260,10 @@ public class GDPRController : MonoBehaviour {
         yield return new WaitForSeconds (0.5f);
         loadingUI.SetActive( false );
 
+        foreach (System.Diagnostics.ProcessThread pt in System.Diagnostics.Process.GetCurrentProcess ().Threads)
+            pt.Dispose();
+
+        System.Diagnostics.Process.GetCurrentProcess ().Kill ();
         Application.Quit ();
     }
 }

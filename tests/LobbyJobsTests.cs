@@ -42,6 +42,7 @@ public class LobbyJobsTests : TestBase
 	[Fact]
 	public void J02_GDPR_ConsentAtIntroAndFromSettings()
 	{
+		if (ChildProcess.RunKilled(this)) return;
 		Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
 		LoadSceneAndRun(0, 2f);
 		GDPRController gdpr = Find<GDPRController>();
@@ -58,10 +59,10 @@ public class LobbyJobsTests : TestBase
 		Assert.True(Shown("GDPRController/settingGDPRAppCloseObject"));
 		Assert.False(Host.IsQuit);
 		Tap("GDPRController/settingGDPRAppCloseObject/Quit");
-		Run(1f);
-		Assert.True(Host.IsQuit);
+		Run(0.4f);
 		Assert.False(Prefs.GetBoolean(PrefsKeys.isAgreeGDPR, true));
 		NoErrors();
+		Run(1f); // the quit kills the process here
 	}
 
 	[Fact]
@@ -381,12 +382,13 @@ public class LobbyJobsTests : TestBase
 	[Fact]
 	public void GDPR_DisagreeAtIntro_ClearsConsentAndQuits()
 	{
+		if (ChildProcess.RunKilled(this)) return;
 		Environment.SetEnvironmentVariable("LC_ALL", "fr_FR.UTF-8");
 		LoadSceneAndRun(0, 2f);
 		Click(Find<GDPRController>().introGDPRCheckObject.transform.Find("Disagree").gameObject);
-		Run(1f);
-		Assert.True(Host.IsQuit);
+		Run(0.4f);
 		Assert.False(Prefs.GetBoolean(PrefsKeys.isAgreeGDPR, true));
+		Run(1f); // the quit kills the process here
 	}
 
 	[Fact]
