@@ -5,10 +5,7 @@ using System;
 /// </summary>
 public abstract class Disposable : IDisposable
 {
-    public bool isDisposed { get; private set; }
-
     public virtual void Dispose()
     {
-        isDisposed = true;
     }
 }

@@ -12,7 +12,6 @@ public class HitCollider : MonoBehaviour {
 	public Action<HitCollider> onNoneTargetHit;
 	public Vector3 currentDir { get; protected set; }
 
-	protected int elementType;
 	//! How many targets one shot or one swing may hit.
 	protected int penetration = 1;
 	protected string[] hitTags;
@@ -23,7 +22,6 @@ public class HitCollider : MonoBehaviour {
 	}
 
 	public void SetHitProperty(int elementType, int penetration, params string[] tags) {
-		this.elementType = elementType;
 		this.penetration = penetration;
 		hitTags = tags;
 	}

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Floating damage numbers over hit enemies: a label from "Prefabs/UI/CharacterMessage" placed on the
-/// NGUI root over the hit point rises and is removed after showTime. Nothing shows without the prefab.
+/// Floating damage numbers over hit enemies: a label from "Prefabs/UI/CharacterMessage" placed under the
+/// UI camera over the hit point rises and is removed after showTime. Nothing shows without the prefab.
 /// </summary>
 public static class UICaracterMessage {
 	const string prefabPath = "Prefabs/UI/CharacterMessage";

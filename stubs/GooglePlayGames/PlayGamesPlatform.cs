@@ -79,18 +79,11 @@ namespace GooglePlayGames.BasicApi
 
 	public struct PlayGamesClientConfiguration
 	{
-		public bool EnableSavedGames;
-
 		public class Builder
 		{
-			bool mEnableSaveGames;
+			public Builder EnableSavedGames() { return this; }
 
-			public Builder EnableSavedGames() { mEnableSaveGames = true; return this; }
-
-			public PlayGamesClientConfiguration Build()
-			{
-				return new PlayGamesClientConfiguration { EnableSavedGames = mEnableSaveGames };
-			}
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }
@@ -106,23 +99,15 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		string Filename { get; }
 	}
 
+	// The description and played time are not kept: nothing reads them back.
 	public struct SavedGameMetadataUpdate
 	{
-		public string UpdatedDescription;
-		public TimeSpan? UpdatedPlayedTime;
-
 		public struct Builder
 		{
-			string mDescription;
-			TimeSpan? mPlayedTime;
+			public Builder WithUpdatedDescription(string description) { return this; }
+			public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime) { return this; }
 
-			public Builder WithUpdatedDescription(string description) { mDescription = description; return this; }
-			public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime) { mPlayedTime = newPlayedTime; return this; }
-
-			public SavedGameMetadataUpdate Build()
-			{
-				return new SavedGameMetadataUpdate { UpdatedDescription = mDescription, UpdatedPlayedTime = mPlayedTime };
-			}
+			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
 		}
 	}
 

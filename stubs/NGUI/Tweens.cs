@@ -55,7 +55,6 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	public void Play(bool forward)
 	{
@@ -129,25 +128,6 @@ public class TweenScale : UITweener
 	}
 }
 
-// Moves its object's local position toward `target` like a spring, then stops and runs onFinished.
+// The game only looks one up to remove it; nothing here starts a spring.
 [StandIn]
-public class SpringPosition : MonoBehaviour
-{
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
-	public bool ignoreTimeScale;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-	void Update()
-	{
-		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
-		Vector3 before = transform.localPosition;
-		transform.localPosition = Vector3.Lerp(before, target, 1f - Mathf.Exp(-strength * delta));
-		if ((target - transform.localPosition).sqrMagnitude < 0.01f)
-		{
-			transform.localPosition = target;
-			enabled = false;
-			EventDelegate.Execute(onFinished);
-		}
-	}
-}
+public class SpringPosition : MonoBehaviour { }

@@ -122,9 +122,7 @@ public class UIDragScrollView : MonoBehaviour
 public class UIDraggableCamera : MonoBehaviour
 {
 	public Vector2 currentMomentum = Vector2.zero;
-	public bool isPressed { get; private set; }
-
-	public void Press(bool isPressed) { this.isPressed = isPressed; }
+	public void Press(bool isPressed) { }
 
 	// NGUI answers false when it has no rootForBounds to keep the camera inside; none is kept here.
 	public bool ConstrainToBounds(bool immediate) { return false; }

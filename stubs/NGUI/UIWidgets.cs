@@ -61,7 +61,6 @@ public class UILabel : UIWidget
 public class UIPanel : UIRect
 {
 	float mAlpha = 1f;
-	public int depth;
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 }
@@ -82,7 +81,5 @@ public class UIAnchor : MonoBehaviour
 [StandIn]
 public class UISpriteAnimation : MonoBehaviour
 {
-	public bool isPlaying { get; private set; }
-
-	public void Play() { isPlaying = true; }
+	public void Play() { }
 }

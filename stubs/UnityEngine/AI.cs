@@ -5,31 +5,17 @@ namespace UnityEngine.AI
 	{
 		public float speed = 3.5f;
 		public float angularSpeed = 120f;
-		public float acceleration = 8f;
 		public float stoppingDistance;
 		public bool updatePosition = true;
 		public bool updateRotation = true;
-		public bool autoBraking = true;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public float baseOffset;
 		[field: System.NonSerialized] public bool isStopped { get; set; }
 		[field: System.NonSerialized] public bool hasPath { get; private set; }
-		public bool pathPending { get { return false; } }
-		public bool isOnNavMesh { get { return enabled && gameObject.activeInHierarchy; } }
 		[field: System.NonSerialized] public Vector3 velocity { get; set; }
-		public Vector3 desiredVelocity { get { return velocity; } }
 		[System.NonSerialized] Vector3 _destination;
-		public Vector3 destination { get { return hasPath ? _destination : transform.position; } set { SetDestination(value); } }
-		public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, _destination) : 0f; } }
 
 		public bool SetDestination(Vector3 target) { _destination = target; hasPath = true; return true; }
-		public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
 		public void Stop() { isStopped = true; velocity = Vector3.zero; }
 		public void Resume() { isStopped = false; }
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; velocity = Vector3.zero; return true; }
-		public void Move(Vector3 offset) { transform.position += offset; }
 
 		internal override void EngineUpdate()
 		{

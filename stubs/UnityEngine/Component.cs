@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (coroutines, Invoke).
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,22 +11,15 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _go; } }
 		public Transform transform { get { return _go.transform; } }
 		public string tag { get { return _go.tag; } set { _go.tag = value; } }
-		public bool CompareTag(string tag) { return _go.tag == tag; }
 
 		public T GetComponent<T>() { return _go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _go.GetComponent(type); }
-		public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return _go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return _go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(false); }
-		public T GetComponentInParent<T>(bool includeInactive) { return _go.GetComponentInParent<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { _go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _go.SendMessage(methodName, value, options); }
 
 		// per frame, after the MonoBehaviour Updates, for stand-in components (when enabled, on active objects)
 		internal virtual void EngineUpdate() { }
@@ -56,26 +48,17 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken, started, onEnabled;
 
 		// runs at once up to the first yield; refused on an inactive object, as in Unity
-		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Begin((IEnumerator)m.Invoke(this, null), methodName);
-		}
-		Coroutine Begin(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (destroyed || _go.isAsset || !_go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Host.StartRoutine(this, routine, methodName);
+			return Host.StartRoutine(this, routine);
 		}
 
 		public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Host.StopRoutines(this, c => c == routine); }
-		public void StopCoroutine(string methodName) { Host.StopRoutines(this, c => c.methodName == methodName); }
 		public void StopAllCoroutines() { Host.StopRoutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.t + time }); }

@@ -3,26 +3,17 @@ namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour { }
 
-	public class EventSystem : UIBehaviour
-	{
-		public static EventSystem current { get; set; }
-	}
+	public class EventSystem : UIBehaviour { }
 
+	// nothing dispatches pointer events here: the interfaces only mark the game's handlers
 	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { }
+	public interface IPointerUpHandler : IEventSystemHandler { }
+	public interface IDragHandler : IEventSystemHandler { }
 
 	public class PointerEventData
 	{
 		public PointerEventData(EventSystem eventSystem) { }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public int clickCount { get; set; }
-		public GameObject pointerPress { get; set; }
-		public bool dragging { get; set; }
 	}
 }

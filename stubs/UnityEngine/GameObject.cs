@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public bool activeSelf { get { return activeSelfRaw; } }
 		public bool activeInHierarchy
@@ -68,11 +67,9 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { return Collect<T>(false, false, false); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { T[] a = Collect<T>(true, includeInactive, true); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false); }
-		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			for (Transform t = _transform; t != null; t = t._parent)

@@ -229,11 +229,11 @@ namespace UnityEngine
 			if (!active && mb.awoken) StopRoutines(mb, c => true);
 		}
 
-		internal static void Activate(GameObject root, bool asAsset)
+		internal static void Activate(GameObject root)
 		{
 			List<GameObject> tree = new List<GameObject>();
 			Tree(root, tree);
-			foreach (GameObject g in tree) { g.isAsset = asAsset; if (!asAsset) live.Add(g); }
+			foreach (GameObject g in tree) { g.isAsset = false; live.Add(g); }
 			Refresh(root);
 		}
 
@@ -289,9 +289,9 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			routines.Add(c);
 			Step(c);
 			return c;
@@ -321,7 +321,7 @@ namespace UnityEngine
 			c.endOfFrame = y is WaitForEndOfFrame;
 			if (y is WaitForSeconds) c.until = Time.t + ((WaitForSeconds)y).seconds;
 			else if (y is Coroutine || y is WWW) c.wait = y;
-			else if (y is IEnumerator) c.wait = StartRoutine(c.owner, (IEnumerator)y, null);
+			else if (y is IEnumerator) c.wait = StartRoutine(c.owner, (IEnumerator)y);
 		}
 
 		// after Update: null/0 next frame, WaitForSeconds in game time, a Coroutine or WWW when done;

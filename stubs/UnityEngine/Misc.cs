@@ -9,20 +9,16 @@ namespace UnityEngine
 	{
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 		public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	// keys the host fed are down and up during the next frame
 	public static class Input
 	{
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), current = new HashSet<KeyCode>();
-		public static bool GetKey(KeyCode key) { return current.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return current.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return current.Contains(key); }
 		internal static void NextFrame() { current = pending; pending = new HashSet<KeyCode>(); }
 	}
@@ -35,7 +31,7 @@ namespace UnityEngine
 		static Screen() { Reset(); }
 	}
 
-	public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
+	public enum AnisotropicFiltering { Enable = 1, ForceEnable = 2 }
 
 	public sealed class QualitySettings : Object
 	{
@@ -43,7 +39,6 @@ namespace UnityEngine
 		QualitySettings() { }
 		public static AnisotropicFiltering anisotropicFiltering { get; set; }
 		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 		public static int GetQualityLevel() { return level; }
 		internal static void Reset() { level = 0; anisotropicFiltering = AnisotropicFiltering.Enable; }
 	}
@@ -66,7 +61,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal object wait;        // a Coroutine or WWW waited on
 		internal double until;       // game time (WaitForSeconds)
 		internal int readyFrame;

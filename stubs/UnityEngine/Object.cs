@@ -31,16 +31,10 @@ namespace UnityEngine
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		// Instantiate: a copy of the whole tree; fields pointing inside it point at the copies.
-		public static Object Instantiate(Object original) { return Clone(original, null, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, false, true, position, rotation); }
+		public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)Instantiate((Object)original, parent, instantiateInWorldSpace); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		// Destroy: at the end of the frame (or after t seconds of game time).
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -76,7 +70,7 @@ namespace UnityEngine
 			return (Object[])a;
 		}
 
-		static Object Clone(Object original, Transform parent, bool worldSpace, bool hasPose, Vector3 pos, Quaternion rot)
+		static Object Clone(Object original, bool hasPose, Vector3 pos, Quaternion rot)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
@@ -93,14 +87,10 @@ namespace UnityEngine
 			for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
 			root.name = src.name + "(Clone)";
 			Transform t = root.transform;
-			if (parent == null || worldSpace)
-			{
-				t.localPosition = src.transform.position;
-				t.localRotation = src.transform.rotation;
-			}
-			if (parent != null) t.SetParentRaw(parent, worldSpace);
+			t.localPosition = src.transform.position;
+			t.localRotation = src.transform.rotation;
 			if (hasPose) { t.position = pos; t.rotation = rot; }
-			Host.Activate(root, parent != null && parent.gameObject.isAsset);
+			Host.Activate(root);
 			return (Object)map[original];
 		}
 

@@ -16,14 +16,9 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
-
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	public class Collider : Component
 	{
@@ -50,8 +45,8 @@ namespace UnityEngine
 			}
 		}
 
-		// ray (normalized direction) against the oriented box, grown by `grow` world units
-		internal virtual bool Hit(Ray ray, float grow, out float dist, out Vector3 normal)
+		// ray (normalized direction) against the oriented box
+		internal virtual bool Hit(Ray ray, out float dist)
 		{
 			Transform t = transform;
 			Quaternion inv = Quaternion.Inverse(t.rotation);
@@ -59,15 +54,15 @@ namespace UnityEngine
 			s = new Vector3(Mathf.Max(Mathf.Abs(s.x), 1E-06f), Mathf.Max(Mathf.Abs(s.y), 1E-06f), Mathf.Max(Mathf.Abs(s.z), 1E-06f));
 			Vector3 o = inv * (ray.origin - t.position), d = inv * ray.direction;
 			o = new Vector3(o.x / s.x, o.y / s.y, o.z / s.z); d = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
-			Vector3 e = LocalExtents + new Vector3(grow / s.x, grow / s.y, grow / s.z), c = LocalCenter;
-			double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity; int axis = -1;
-			normal = Vector3.zero; dist = 0f;
+			Vector3 e = LocalExtents, c = LocalCenter;
+			double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
+			dist = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				float lo = c[i] - e[i], hi = c[i] + e[i];
 				if (Math.Abs(d[i]) < 1E-12f) { if (o[i] < lo || o[i] > hi) return false; continue; }
 				double t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
-				if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); axis = i; }
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
 				tmax = Math.Min(tmax, Math.Max(t1, t2));
 				if (tmax < tmin) return false;
 			}
@@ -75,9 +70,6 @@ namespace UnityEngine
 			Vector3 local = o + d * (float)tmin;
 			Vector3 world = t.position + t.rotation * Vector3.Scale(s, local);
 			dist = (world - ray.origin).magnitude;
-			Vector3 n = Vector3.zero;
-			n[axis] = d[axis] > 0f ? -1f : 1f;
-			normal = (t.rotation * n).normalized;
 			return true;
 		}
 
@@ -91,19 +83,6 @@ namespace UnityEngine
 		internal override Vector3 LocalExtents { get { return size * 0.5f; } }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-		internal override Vector3 LocalCenter { get { return center; } }
-		internal override Vector3 LocalExtents
-		{
-			get { Vector3 e = new Vector3(radius, radius, radius); e[direction] = Mathf.Max(radius, height * 0.5f); return e; }
-		}
-	}
-
 	public class SphereCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
@@ -113,64 +92,28 @@ namespace UnityEngine
 		internal Vector3 WorldCenter { get { return ToWorld(center); } }
 		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); } }
 		public override Bounds bounds { get { float r = WorldRadius; return new Bounds(WorldCenter, new Vector3(r, r, r) * 2f); } }
-		internal override bool Hit(Ray ray, float grow, out float dist, out Vector3 normal)
+		internal override bool Hit(Ray ray, out float dist)
 		{
 			Vector3 c = WorldCenter, oc = ray.origin - c;
-			float r = WorldRadius + grow, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
-			dist = 0f; normal = -ray.direction;
+			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
+			dist = 0f;
 			if (q <= 0f) return false; // the origin is inside: not reported, as in Unity
 			float disc = b * b - q;
 			if (b > 0f || disc < 0f) return false;
 			dist = -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(dist) - c).normalized;
 			return true;
 		}
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public bool isTrigger;
-		public Vector2 offset;
-	}
+	public class Collider2D : Behaviour { }
 
-	public sealed class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-	}
+	public sealed class BoxCollider2D : Collider2D { }
 
 	public sealed class Rigidbody : Component
 	{
-		[System.NonSerialized] public Vector3 velocity;
-		[System.NonSerialized] public Vector3 angularVelocity;
-		public float mass = 1f;
-		public float drag;
-		public bool useGravity = true; // kept; gravity is not simulated (there is no ground contact in this stand-in)
-		public bool isKinematic;
+		public bool isKinematic; // kept only: nothing gives a body velocity here
 		public bool detectCollisions = true;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (isKinematic) return;
-			float m = Mathf.Max(mass, 1E-07f);
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force / m * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / m; break;
-				default: velocity += force; break;
-			}
-		}
-
-		internal void Step(float dt)
-		{
-			if (isKinematic) return;
-			if (drag > 0f) velocity *= Mathf.Clamp01(1f - drag * dt);
-			if (velocity.sqrMagnitude > 0f) transform.position += velocity * dt;
-		}
 	}
 
 	public struct LayerMask
@@ -182,9 +125,6 @@ namespace UnityEngine
 			layers.Clear();
 			layers["Default"] = 0; layers["TransparentFX"] = 1; layers["Ignore Raycast"] = 2; layers["Water"] = 4; layers["UI"] = 5;
 		}
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName)) return -1;
@@ -195,11 +135,6 @@ namespace UnityEngine
 			if (l > 31) return -1;
 			layers[layerName] = l;
 			return l;
-		}
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> kv in layers) if (kv.Value == layer) return kv.Key;
-			return string.Empty;
 		}
 		public static int GetMask(params string[] layerNames)
 		{
@@ -213,8 +148,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		static List<Collider> Live()
 		{
@@ -224,16 +157,16 @@ namespace UnityEngine
 			return r;
 		}
 
-		static List<RaycastHit> Cast(Ray ray, float grow, float maxDistance, int layerMask)
+		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			if (ray.direction.sqrMagnitude < 1E-12f) return hits;
 			foreach (Collider c in Live())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				float d; Vector3 n;
-				if (c.Hit(ray, grow, out d, out n) && d <= maxDistance)
-					hits.Add(new RaycastHit { point = ray.GetPoint(d), normal = n, distance = d, collider = c });
+				float d;
+				if (c.Hit(ray, out d) && d <= maxDistance)
+					hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c });
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits;
@@ -241,46 +174,17 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			List<RaycastHit> h = Cast(ray, 0f, maxDistance, layerMask);
+			List<RaycastHit> h = Cast(ray, maxDistance, layerMask);
 			hitInfo = h.Count > 0 ? h[0] : new RaycastHit();
 			return h.Count > 0;
-		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask);
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask);
-		}
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(ray, 0f, maxDistance, layerMask).ToArray();
-		}
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
-			return Cast(new Ray(origin, direction), 0f, maxDistance, layerMask).ToArray();
-		}
-		// a sphere swept along the ray: colliders grown by the radius
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			List<RaycastHit> h = Cast(new Ray(origin, direction), radius, maxDistance, layerMask);
-			hitInfo = h.Count > 0 ? h[0] : new RaycastHit();
-			return h.Count > 0;
-		}
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-		{
-			List<Collider> r = new List<Collider>();
-			foreach (Collider c in Live())
-			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				if (SphereTouches(c, position, radius)) r.Add(c);
-			}
-			return r.ToArray();
+			return Cast(new Ray(origin, direction), maxDistance, layerMask).ToArray();
 		}
 
 		static bool SphereTouches(Collider c, Vector3 p, float r)
@@ -303,9 +207,6 @@ namespace UnityEngine
 
 		internal static void FixedStep()
 		{
-			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
-				if (rb != null) rb.Step(Time.fixedDeltaTime);
-
 			List<Collider> all = Live();
 			all.RemoveAll(c => { Rigidbody rb = c.attachedRigidbody; return rb != null && !rb.detectCollisions; });
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();

@@ -7,10 +7,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
-		public byte[] bytes { get { return data; } }
 		public string text
 		{
 			get

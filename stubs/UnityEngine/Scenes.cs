@@ -12,13 +12,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() { return Host.activeScene; }
-		public static void LoadScene(int sceneBuildIndex) { Host.LoadScene(sceneBuildIndex); }
-		public static void LoadScene(string sceneName)
-		{
-			foreach (System.Collections.Generic.KeyValuePair<int, Scene> s in Host.sceneNames)
-				if (s.Value.name == sceneName) { Host.LoadScene(s.Key); return; }
-			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
-		}
 	}
 }
 

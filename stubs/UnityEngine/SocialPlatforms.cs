@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Social / UnityEngine.SocialPlatforms): the social API forwarding to Social.Active.
 using System;
-using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -18,7 +17,8 @@ namespace UnityEngine.SocialPlatforms
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
 	}
 
-	// Unity's default platform: the user is not signed in until Authenticate; reports need a signed-in user.
+	// Unity's default platform: the user is not signed in until Authenticate; reports succeed only for a signed-in
+	// user (they are not kept: nothing reads them back).
 	public class Local : ISocialPlatform
 	{
 		sealed class User : ILocalUser
@@ -27,19 +27,9 @@ namespace UnityEngine.SocialPlatforms
 			public void Authenticate(Action<bool> callback) { authenticated = true; if (callback != null) callback(true); }
 		}
 		readonly User user = new User();
-		public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-		public readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 		public ILocalUser localUser { get { return user; } }
-		public void ReportScore(long score, string board, Action<bool> callback)
-		{
-			if (user.authenticated) scores[board] = score;
-			if (callback != null) callback(user.authenticated);
-		}
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-		{
-			if (user.authenticated) achievements[achievementID] = progress;
-			if (callback != null) callback(user.authenticated);
-		}
+		public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(user.authenticated); }
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(user.authenticated); }
 	}
 }
 

@@ -10,13 +10,11 @@ namespace UnityEngine
 		static float _timeScale = 1f;
 
 		public static float time { get { return (float)t; } }
-		public static float unscaledTime { get { return (float)ut; } }
 		public static float realtimeSinceStartup { get { return (float)ut; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
 		public static float unscaledDeltaTime { get { return udt; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }
 		public static float fixedDeltaTime { get; set; }
-		public static int frameCount { get { return frames; } }
 
 		internal static void Reset()
 		{

@@ -6,9 +6,6 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 }
 
@@ -17,8 +14,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public Material material;
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
@@ -26,8 +21,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 		// No layout runs here: the sprite's pixel size is not applied to the RectTransform.
 		public void SetNativeSize() { }
 	}
@@ -35,11 +28,7 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
-	public class Selectable : UIBehaviour
-	{
-		public bool interactable = true;
-	}
+	public class Selectable : UIBehaviour { }
 }

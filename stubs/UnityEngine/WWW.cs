@@ -14,9 +14,7 @@ namespace UnityEngine
 		volatile string _error;
 		byte[] data = new byte[0];
 
-		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? _error : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }
 		public string text
@@ -35,7 +33,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string target = Rewrite(url);
 			Task.Run(async () =>
 			{
