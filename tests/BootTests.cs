@@ -48,21 +48,4 @@ public class BootTests : TestBase
 		Assert.Single(FB.LoggedEvents, e => e.Name == AppEventName.ActivatedApp);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<AdMobMediationManager>());
 	}
-
-	[Fact]
-	public void Boot_GDPRCountryWithoutConsent_StopsOnIntroPanelUntilAgreed()
-	{
-		Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
-		Host.LoadScene(0);
-		Run(5f);
-
-		GDPRController gdpr = Find<GDPRController>();
-		Assert.Equal(0, SceneIndex);
-		Assert.True(gdpr.introGDPRCheckObject.activeInHierarchy);
-		Assert.False(gdpr.loadingUI.activeSelf);
-
-		Click(gdpr.introGDPRCheckObject.transform.Find("Agree").gameObject);
-		Assert.Equal(1, SceneIndex);
-		Assert.True(Prefs.GetBoolean(PrefsKeys.isAgreeGDPR, false));
-	}
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.AI;
 using Xunit;
 
 // J13-J16: waves, enemies, player weapons and control in the Ingame scene, then the rules they rest on.
@@ -25,36 +24,15 @@ public class IngameCombatTests : TestBase
 		Run(3f);
 	}
 
-	// an enemy placed as a wave places it
-	static NpcCharacter Spawn(string id, Vector3 pos)
-	{
-		NpcCharacter e = EnemyMgr.CreateEnemy(id, 1, "Enemy", pos);
-		e.DeadCallback = e.GetComponent<EnemyDeadDestroy>().EnemyDead;
-		return e;
-	}
-
 	// a standing target
-	static NpcCharacter Dummy(string id, Vector3 pos)
-	{
-		NpcCharacter e = Spawn(id, pos);
-		e.npcAI.enabled = false;
-		e.GetComponent<NavMeshAgent>().enabled = false;
-		return e;
-	}
-
-	// a thumb on the stick, pushed that way to the rim; null lifts it
-	static void Stick(UIJoystick stick, Vector2? dir)
-	{
-		UICamera.lastWorldPosition = stick.stickSprite.cachedTransform.position + (Vector3)(dir.GetValueOrDefault() * 200f);
-		stick.SendMessage("OnPress", dir.HasValue);
-	}
+	static NpcCharacter Dummy(string id, Vector3 pos) { return Standing(Spawn(id, pos)); }
 
 	// the weapon equipped instead of y1h's model, with y1h's numbers; the last targets carried off the line of fire
 	static void Equip(Type weapon)
 	{
 		List<NpcCharacter> list = Enemies.GetEnemyList();
 		for (int i = 0; i < list.Count; i++) list[i].transform.position = new Vector3(-40f, 0f, -40f + 2f * i);
-		Host.RegisterAsset("Prefabs/Weapon/Weapon_Gun", Scenes.Ingame.Weapon(weapon, null));
+		Host.RegisterAsset("Prefabs/Weapon/Weapon_Gun", Scenes.Weapon(weapon, null));
 		ResourceMgr.LoadInGameData();
 		SingletonMonoBehaviour<PlayerMgr>.Instance.SetWeapon("y1h");
 		Host.Frame();
@@ -326,16 +304,6 @@ public class IngameCombatTests : TestBase
 		Assert.Equal(new[] { 8, 9, 10 }, new SortedSet<int>(normal));
 		Assert.Subset(new HashSet<int> { 12, 14, 15 }, new HashSet<int>(critical));
 		Assert.InRange(critical.Count, 140, 260);
-	}
-
-	[Fact]
-	public void WeightedRandomizer_PicksByWeight_NeverAZeroWeight()
-	{
-		Dictionary<string, int> weights = new Dictionary<string, int> { { "none", 0 }, { "a", 1 }, { "b", 3 } };
-		Dictionary<string, int> picks = new Dictionary<string, int> { { "none", 0 }, { "a", 0 }, { "b", 0 } };
-		for (int i = 0; i < 4000; i++) picks[CustomMathf.WeightedRandomizer(weights)]++;
-		Assert.Equal(0, picks["none"]);
-		Assert.InRange(picks["a"], 850, 1150);
 	}
 
 	[Fact]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -32,22 +31,8 @@ public class IngameJobsTests : TestBase
 		Run(3f);
 	}
 
-	// a standing enemy placed as a wave places it
-	static NpcCharacter Dummy(string id, Vector3 offset, int level = 1)
-	{
-		NpcCharacter e = EnemyMgr.CreateEnemy(id, level, "Enemy", Player.transform.position + offset);
-		e.DeadCallback = e.GetComponent<EnemyDeadDestroy>().EnemyDead;
-		e.npcAI.enabled = false;
-		e.GetComponent<NavMeshAgent>().enabled = false;
-		return e;
-	}
-
-	// a thumb on the stick, pushed that way; null lifts it
-	static void Stick(UIJoystick stick, Vector2? dir)
-	{
-		UICamera.lastWorldPosition = stick.stickSprite.cachedTransform.position + (Vector3)(dir.GetValueOrDefault() * 80f);
-		stick.SendMessage("OnPress", dir.HasValue);
-	}
+	// a standing enemy placed as a wave places it, that far from the player
+	static NpcCharacter Dummy(string id, Vector3 offset, int level = 1) { return Standing(Spawn(id, Player.transform.position + offset, level)); }
 
 	static void Walk(Vector2 dir, float seconds)
 	{
@@ -223,7 +208,8 @@ public class IngameJobsTests : TestBase
 			Stick(JoystickController.Instance.directionJoystick, null);
 			Assert.True(target.Health < target.MaxHealth);
 			player.Health = 70;
-			alt.Hit(50, HitType.Normal, false);
+			alt.Hit(9999, HitType.Normal, false);
+			Assert.False(alt.isDead);
 			Assert.Equal(70, alt.Health);
 			Assert.Equal(70, player.Health);
 
@@ -385,7 +371,7 @@ public class IngameJobsTests : TestBase
 		Click(Find<LobbyPopup>().btChooseAccept.gameObject);
 		Assert.True(offer.cashShop.gameObject.activeSelf);
 		Assert.Same(offer.cashShop, popups.Peek());
-		Click(Child(offer.cashShop, "ClickClose"));
+		Click(Child(offer.cashShop, "Close"));
 		Assert.False(offer.cashShop.gameObject.activeSelf);
 		Assert.Same(offer, popups.Peek());
 		Click(offer.btFree.gameObject);

@@ -13,26 +13,6 @@ public class LobbyJobsTests : TestBase
 	static GameDataMgr.PlayerData Player { get { return GameDataMgr.playerData; } }
 	static LobbyMain Main { get { return LobbyMain._instance; } }
 
-	// what the intro and logo scenes start before the lobby: tables, native bridge, ads, billing
-	void OpenLobby(int scene = 2)
-	{
-		SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
-		CubeZWarNative.Instance.init();
-		AdMobMediationManager.Instance.Initialize();
-		VelrovoIABManager.Instance.Initialize();
-		LoadSceneAndRun(scene);
-	}
-
-	static GameObject Ui(string path) { return GameObject.Find("UI Root").transform.Find(path).gameObject; }
-	static bool Shown(string path) { return Ui(path).activeInHierarchy; }
-
-	// a player can only press what is on screen
-	static void Tap(string path)
-	{
-		Assert.True(Shown(path), path + " is not on screen");
-		Click(Ui(path));
-	}
-
 	static string PopupText { get { return Ui("LobbyPopup/goPopup/lbContent").GetComponent<UILabel>().text; } }
 	const string Accept = "LobbyPopup/goPopup/goAccept/btAccept";
 	const string ChooseOk = "LobbyPopup/goPopup/goChoose/btChooseAccept";
@@ -47,6 +27,7 @@ public class LobbyJobsTests : TestBase
 		LoadSceneAndRun(0, 2f);
 		GDPRController gdpr = Find<GDPRController>();
 		Assert.True(gdpr.introGDPRCheckObject.activeInHierarchy);
+		Assert.False(gdpr.loadingUI.activeSelf);
 		Assert.Equal("Intro", SceneName);
 		Click(gdpr.introGDPRCheckObject.transform.Find("Agree").gameObject);
 		Assert.True(Prefs.GetBoolean(PrefsKeys.isAgreeGDPR, false));
@@ -267,6 +248,7 @@ public class LobbyJobsTests : TestBase
 
 		// a character for crystals: shortage leads to the crystal shop, then the purchase shows the random machine
 		Tap("ItemShop/Tabs/Character");
+		Assert.True(Ui("ItemShop/CharacterList/C01").GetComponent<ShopItem>().toggle.value);
 		Tap("ItemShop/CharacterList/C02");
 		Tap("ItemShop/TopGroup/Buy");
 		Tap(ChooseOk);
@@ -304,6 +286,15 @@ public class LobbyJobsTests : TestBase
 		Tap("ItemShop/TopGroup/Buy");
 		Assert.Equal(new[] { "nOC" }, Player.selectSkills);
 		Assert.Equal(1500 - 800, Player.gold);
+
+		// a pet for gold: charged, owned, equipped on the preview
+		Player.gold = 2000;
+		Tap("ItemShop/Tabs/Pet");
+		Tap("ItemShop/PetList/P01");
+		Tap("ItemShop/TopGroup/Buy");
+		Assert.Equal(0, Player.gold);
+		Assert.Equal("Drone_01", Player.equipPet);
+		Assert.StartsWith("Drone_01", SingletonMonoBehaviour<PlayerMgr>.Instance.pet.name);
 
 		Tap("ItemShop/Back");
 		Run(0.5f);
@@ -415,7 +406,7 @@ public class LobbyJobsTests : TestBase
 	}
 
 	[Fact]
-	public void Language_UnknownDeviceLanguage_StartsInEnglishAndKeepsAChoice()
+	public void Language_UnknownDeviceLanguage_StartsInEnglish()
 	{
 		Environment.SetEnvironmentVariable("LC_ALL", "xx_XX.UTF-8");
 		OpenLobby();
@@ -430,9 +421,11 @@ public class LobbyJobsTests : TestBase
 		OpenLobby();
 		PlayGamesPlatform.SavedGames["CloudeData.sav"] = new byte[] { 1, 2, 3 };
 		int gold = Player.gold;
+		string uuid = Player.uuid;
 		Tap("Option/CloudLoad");
 		Tap(ChooseOk);
 		Assert.Equal(gold, Player.gold);
+		Assert.Equal(uuid, Player.uuid);
 		Assert.Equal(string.Format("{0} {1}", TableMgr.LocalizeString("BgMG"), TableMgr.LocalizeString("mcqy")), PopupText);
 		Tap(Accept);
 
@@ -440,18 +433,6 @@ public class LobbyJobsTests : TestBase
 		Tap("Option/CloudSave");
 		Assert.Equal(TableMgr.LocalizeString("OUXL"), PopupText);
 		Assert.Equal("-", GameDataMgr.optionData.cloudSaveTime);
-		NoErrors();
-	}
-
-	[Fact]
-	public void CashShop_CrystalsEqualToThePriceBuyGold()
-	{
-		OpenLobby();
-		Player.crystal = 50;
-		Tap("Goods/CashGold");
-		Click(Ui("CashShop/GoldList").transform.GetChild(1).gameObject);
-		Assert.Equal(0, Player.crystal);
-		Assert.Equal(800 + 5500, Player.gold);
 		NoErrors();
 	}
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
 // J11, J12, J23: saving, the manual save slot and continuing a run, through the scenes the example builds; then the
-// rules they rest on (load defaults, when pause and quit save, the slot's kept fields, the ranking, a failed cloud load).
+// rules they rest on (load defaults, when pause and quit save, the slot's kept fields, the ranking; a failed cloud
+// load is in LobbyJobsTests).
 public class SaveJobsTests : TestBase
 {
 
@@ -15,17 +15,6 @@ public class SaveJobsTests : TestBase
 	static PlayerCharacter Hero { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }
 	static PlayerAbilityMgr Ability { get { return SingletonMonoBehaviour<PlayerAbilityMgr>.Instance; } }
 	static List<NpcCharacter> Enemies { get { return SingletonMonoBehaviour<EnemyMgr>.Instance.GetEnemyList(); } }
-
-	// the lobby as the logo scene leaves it: tables and services started, the level set
-	static void OpenLobby()
-	{
-		SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
-		CubeZWarNative.Instance.init();
-		AdMobMediationManager.Instance.Initialize();
-		VelrovoIABManager.Instance.Initialize();
-		GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Lobby;
-		LoadSceneAndRun(2);
-	}
 
 	// the app killed and started again: the same data folder, nothing else kept
 	void Restart()
@@ -36,15 +25,6 @@ public class SaveJobsTests : TestBase
 		GameDataMgr.isContinueState = false;
 		GameDataMgr.IsLoadedGame = false;
 		Scenes.Register();
-	}
-
-	static GameObject Ui(string path) { return GameObject.Find("UI Root").transform.Find(path).gameObject; }
-	static bool Shown(string path) { return Ui(path).activeInHierarchy; }
-
-	static void Tap(string path)
-	{
-		Assert.True(Shown(path), path + " is not on screen");
-		Click(Ui(path));
 	}
 
 	static T Saved<T>(string key) { return CustomMathf.DeserializeFromString<T>(PlayerPrefs.GetString(key, string.Empty)); }
@@ -301,25 +281,5 @@ public class SaveJobsTests : TestBase
 			GameDataMgr.SetRanking();
 		}
 		Assert.Equal(new[] { 100, 95, 90, 80, 70, 60, 50, 40, 30, 20 }, GameDataMgr.rankingDatas.Select(r => r.score));
-	}
-
-	[Fact]
-	public void CloudLoad_UnreadableSave_KeepsPlayerDataAndReportsFailure()
-	{
-		OpenLobby();
-		Player.gold = 321;
-		string uuid = Player.uuid;
-		PlayGamesPlatform.SavedGames["CloudeData.sav"] = System.Text.Encoding.UTF8.GetBytes("not a save");
-		Tap("Option/CloudLoad");
-		Tap("LobbyPopup/goPopup/goChoose/btChooseAccept");
-		Assert.Equal(321, Player.gold);
-		Assert.Equal(uuid, Player.uuid);
-		Assert.Equal("-", GameDataMgr.optionData.cloudSaveTime);
-		Assert.Equal(TableMgr.LocalizeString("BgMG") + " " + TableMgr.LocalizeString("mcqy"),
-			Ui("LobbyPopup/goPopup/lbContent").GetComponent<UILabel>().text);
-		Tap("LobbyPopup/goPopup/goAccept/btAccept");
-		Assert.False(Shown("LobbyPopup/goPopup"));
-		Assert.True(Shown("Menu"));
-		NoErrors();
 	}
 }

@@ -163,6 +163,10 @@ public class ServiceJobsTests : TestBase
 		Environment.SetEnvironmentVariable("LC_ALL", "ja_JP.UTF-8");
 		Assert.Equal(LanguageType.Korean, Common.GetSystemLanguage());
 		Assert.Equal("jp", Common.GetDeviceLangByAds());
+		// an unreadable stored value is replaced by English
+		Prefs.SetString(PrefsKeys.Language, "Klingon");
+		Assert.Equal(LanguageType.English, Common.GetSystemLanguage());
+		Assert.Equal("English", Prefs.GetString(PrefsKeys.Language, string.Empty));
 		Common.GetGDPRCountryCode();
 		Assert.Equal("jp", Common.gdprCountryCode);
 		Assert.Equal("jp", Common.userCountryCode);
@@ -183,15 +187,6 @@ public class ServiceJobsTests : TestBase
 		Environment.SetEnvironmentVariable("LC_ALL", "C");
 		Common.GetGDPRCountryCode();
 		Assert.Equal("none", Common.userCountryCode);
-	}
-
-	[Fact]
-	public void Common_UnreadableStoredLanguageBecomesEnglish()
-	{
-		Environment.SetEnvironmentVariable("LC_ALL", "ko_KR.UTF-8");
-		Prefs.SetString(PrefsKeys.Language, "Klingon");
-		Assert.Equal(LanguageType.English, Common.GetSystemLanguage());
-		Assert.Equal("English", Prefs.GetString(PrefsKeys.Language, string.Empty));
 	}
 
 	// ---- J27: a local server stands for the more-games address ----

@@ -6,6 +6,7 @@ using Facebook.Unity;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 // Each test starts in a fresh world: its own persistent data folder, the host reset, the stand-ins' and the
@@ -66,5 +67,49 @@ public abstract class TestBase : IDisposable
 	{
 		Host.LoadScene(index);
 		Host.Run(seconds);
+	}
+
+	// the lobby as the logo scene leaves it: tables, native bridge, ads and billing started, the level set
+	protected static void OpenLobby(int scene = 2)
+	{
+		SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
+		CubeZWarNative.Instance.init();
+		AdMobMediationManager.Instance.Initialize();
+		VelrovoIABManager.Instance.Initialize();
+		GameDataMgr.currentLoadLevel = (GameDataMgr.Scene)scene;
+		LoadSceneAndRun(scene);
+	}
+
+	protected static GameObject Ui(string path) { return GameObject.Find("UI Root").transform.Find(path).gameObject; }
+	protected static bool Shown(string path) { return Ui(path).activeInHierarchy; }
+
+	// a player can only press what is on screen
+	protected static void Tap(string path)
+	{
+		Assert.True(Shown(path), path + " is not on screen");
+		Click(Ui(path));
+	}
+
+	// an enemy placed as a wave places it
+	protected static NpcCharacter Spawn(string id, Vector3 pos, int level = 1)
+	{
+		NpcCharacter e = EnemyMgr.CreateEnemy(id, level, "Enemy", pos);
+		e.DeadCallback = e.GetComponent<EnemyDeadDestroy>().EnemyDead;
+		return e;
+	}
+
+	// that enemy made a standing target
+	protected static NpcCharacter Standing(NpcCharacter e)
+	{
+		e.npcAI.enabled = false;
+		e.GetComponent<NavMeshAgent>().enabled = false;
+		return e;
+	}
+
+	// a thumb on the stick, pushed that way to the rim; null lifts it
+	protected static void Stick(UIJoystick stick, Vector2? dir)
+	{
+		UICamera.lastWorldPosition = stick.stickSprite.cachedTransform.position + (Vector3)(dir.GetValueOrDefault() * 200f);
+		stick.SendMessage("OnPress", dir.HasValue);
 	}
 }
