@@ -189,6 +189,35 @@ public class IngameCombatTests : TestBase
 	}
 
 	[Fact]
+	public void Drops_DrawnFromTheEnemysRowWeightsAgainstNothingAtHundred()
+	{
+		StartRun(new StageInfo());
+		// zombie: drop001..drop009 weighted by its row's other values 1-9, no drop weighted 100
+		float[] w = TableMgr.GetEnemyInfo("zombie").otherValue;
+		float total = 100f;
+		for (int i = 1; i <= 9; i++) total += w[i];
+		const int kills = 540;
+		for (int i = 0; i < kills; i++) Dummy("zombie", new Vector3(20f, 0f, 20f)).Hit(999, HitType.Normal, false);
+		Dictionary<string, int> got = new Dictionary<string, int>();
+		foreach (DropItem d in UnityEngine.Object.FindObjectsOfType<DropItem>())
+		{
+			Assert.Same(TableMgr.GetItemInfo(EItemType.Drop, d.itemInfo.Id), d.itemInfo);
+			Assert.StartsWith(d.itemInfo.modelName, d.name);
+			int n;
+			got.TryGetValue(d.itemInfo.Id, out n);
+			got[d.itemInfo.Id] = n + 1;
+		}
+		for (int i = 1; i <= 9; i++)
+		{
+			int n;
+			got.TryGetValue("drop00" + i, out n);
+			float expected = kills * w[i] / total, slack = 3f * Mathf.Sqrt(expected) + 1f;
+			Assert.InRange(n, expected - slack, expected + slack);
+		}
+		NoErrors();
+	}
+
+	[Fact]
 	public void J15_PlayerWeapons_EachHurtsAsItsFileSays()
 	{
 		StartRun(new StageInfo());
@@ -216,10 +245,17 @@ public class IngameCombatTests : TestBase
 		Run(0.5f);
 		Assert.All(fan, e => Assert.True(e.Health < 30));
 
-		// minigun: 10 a hit, no spread, pushes back
+		// minigun: 10 a hit, no spread, pushes back; its barrel spins up at 100 a second to 50 degrees a frame, and
+		// down again when the trigger is let go
 		Equip(typeof(Minigun));
 		NpcCharacter big = Dummy("charger", new Vector3(0f, 0f, 6f));
-		Fire(0.4f);
+		Transform barrel = ((Minigun)Player.weapon).tfBarrel;
+		Func<float, float> turn = s => { Host.Run(s); Quaternion q = barrel.localRotation; Host.Frame(); return Quaternion.Angle(q, barrel.localRotation); };
+		Stick(JoystickController.Instance.directionJoystick, Vector2.up);
+		Assert.Equal(100f / 60f * 2f, turn(1f / 60f), 1);
+		Assert.Equal(50f, turn(0.5f), 1);
+		Stick(JoystickController.Instance.directionJoystick, null);
+		Assert.Equal(0f, turn(0.5f), 1);
 		Assert.True(big.Health < 60 && (60 - big.Health) % 10 == 0);
 		Assert.True(big.transform.position.z > 6.2f);
 

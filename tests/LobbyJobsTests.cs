@@ -118,15 +118,27 @@ public class LobbyJobsTests : TestBase
 		OpenLobby();
 		LobbyOption o = Find<LobbyOption>();
 		Assert.Equal("Sign In", o.lbSignInOut.text);
-		Player.gold = 1234;
+		// the first sign-in loads the cloud data, and accepting restarts the game
+		GameDataMgr.PlayerData other = new GameDataMgr.PlayerData();
+		other.gold = 777;
+		PlayGamesPlatform.SavedGames["CloudeData.sav"] = CustomMathf.SerializeToByte(other);
 		Tap("Option/SignInOut");
 		Assert.Equal("Sign Out", o.lbSignInOut.text);
 		Assert.True(GameDataMgr.isGoogleLogin);
-		// the first sign-in finds no cloud data, so the local data goes up
-		Assert.Equal(1234, CustomMathf.DeserializeFromByte<GameDataMgr.PlayerData>(PlayGamesPlatform.SavedGames["CloudeData.sav"]).gold);
+		Assert.Equal(other.uuid, Player.uuid);
+		Assert.Equal(TableMgr.LocalizeString("ljWq"), PopupText);
+		Tap(Accept);
+		Assert.Equal("Intro", SceneName);
+		OpenLobby();
+		o = Find<LobbyOption>();
 		Tap("Option/SignInOut");
 		Assert.Equal("Sign In", o.lbSignInOut.text);
 		Assert.False(GameDataMgr.isGoogleLogin);
+		// a later sign-in loads nothing
+		Player.gold = 1234;
+		Tap("Option/SignInOut");
+		Assert.Equal(1234, Player.gold);
+		Assert.False(Shown("LobbyPopup/goPopup"));
 
 		Player.gold = 4321;
 		Tap("Option/CloudSave");
@@ -135,7 +147,7 @@ public class LobbyJobsTests : TestBase
 		Assert.Equal(4321, CustomMathf.DeserializeFromByte<GameDataMgr.PlayerData>(PlayGamesPlatform.SavedGames["CloudeData.sav"]).gold);
 		Tap(Accept);
 
-		GameDataMgr.PlayerData other = new GameDataMgr.PlayerData();
+		other = new GameDataMgr.PlayerData();
 		other.gold = 777;
 		PlayGamesPlatform.SavedGames["CloudeData.sav"] = CustomMathf.SerializeToByte(other);
 		Tap("Option/CloudLoad");
@@ -221,6 +233,13 @@ public class LobbyJobsTests : TestBase
 		Tap("CashShop/Close");
 		Assert.False(Shown("CashShop"));
 		Assert.Empty(Main.popupMono);
+		// opened as the callers open it, its close runs the callback once; a second tap runs it no more
+		int closed = 0;
+		Main.cashShop.gameObject.SetActive(true);
+		Main.cashShop.SetShop(GoodsType.Gold, () => closed++);
+		Tap("CashShop/Close");
+		Click(Ui("CashShop/Close"));
+		Assert.Equal(1, closed);
 		NoErrors();
 	}
 
@@ -422,6 +441,10 @@ public class LobbyJobsTests : TestBase
 		PlayGamesPlatform.SavedGames["CloudeData.sav"] = new byte[] { 1, 2, 3 };
 		int gold = Player.gold;
 		string uuid = Player.uuid;
+		// at the first sign-in they are not loaded: the local data goes up in their place
+		Tap("Option/SignInOut");
+		Assert.Equal(uuid, CustomMathf.DeserializeFromByte<GameDataMgr.PlayerData>(PlayGamesPlatform.SavedGames["CloudeData.sav"]).uuid);
+		PlayGamesPlatform.SavedGames["CloudeData.sav"] = new byte[] { 1, 2, 3 };
 		Tap("Option/CloudLoad");
 		Tap(ChooseOk);
 		Assert.Equal(gold, Player.gold);

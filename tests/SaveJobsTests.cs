@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -164,6 +165,11 @@ public class SaveJobsTests : TestBase
 		GameDataMgr.IngameData saved = Saved<GameDataMgr.IngameData>("IngameData");
 		Dictionary<string, int> levels = saved.playerInfo.abilityInfos;
 		Assert.Single(levels);
+		// the picked ability saved at its top level (5)
+		string picked = levels.Keys.Single();
+		levels[picked] = 5;
+		PlayerPrefs.SetString("IngameData", CustomMathf.SerializeToString(saved));
+		PlayerPrefs.Save();
 
 		Restart();
 		OpenLobby();
@@ -173,7 +179,9 @@ public class SaveJobsTests : TestBase
 		hud = IngameUIMgr.Instance;
 		Assert.Equal(labels, new[] { hud.lbWave.text, hud.lbEnemyKill.text, hud.lbRemainWave.text, hud.lbLevel.text });
 		Assert.Equal(2, Ability.currentLevel);
-		Assert.Equal(1, Ability.GetLevel(TableMgr.GetAbilityInfo(levels.Keys.Single()).code));
+		Assert.Equal(5, Ability.GetLevel(TableMgr.GetAbilityInfo(picked).code));
+		// and kept out of the pool the picks are drawn from
+		Assert.DoesNotContain(picked, ((Dictionary<string, int>)typeof(PlayerAbilityMgr).GetField("abilityRandomList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Ability)).Keys);
 		Assert.Equal(exp, Ability.currecntExp);
 		Assert.Equal(health, Hero.Health);
 		Assert.Equal(playTime, Ability.playTime, 2);
