@@ -67,7 +67,7 @@ public static partial class Scenes
 		main.cashShop = NewCashShop(root, main);
 		main.cashShop.gameObject.SetActive(false);
 
-		main.itemShop = BuildItemShop(root, main);
+		BuildItemShop(root, main);
 
 		Indemnification box = Go("Indemnification", root).AddComponent<Indemnification>();
 		main.indemnification = box;
@@ -102,11 +102,15 @@ public static partial class Scenes
 	}
 
 	// the item shop panel: five tab toggles and lists, the top group, the loadout slots, the drag camera, the alarm
-	static ItemShop BuildItemShop(GameObject root, LobbyMain main)
+	static void BuildItemShop(GameObject root, LobbyMain main)
 	{
 		ItemShop shop = Go("ItemShop", root).AddComponent<ItemShop>();
 		GameObject go = shop.gameObject;
 		shop.lobbyMian = main;
+		// the shop's slide: its end tells the shop (ClickShop restarts it with TweenPosition.Begin)
+		TweenPosition slide = go.AddComponent<TweenPosition>();
+		slide.enabled = false;
+		slide.onFinished.Add(new EventDelegate(shop, "ShowMoveFinish"));
 		Button(main.goMenu, shop, "ClickShop", "Shop");
 		Button(go, shop, "ClickShop", "Back");
 		shop.tfItemListTap = Go("Tabs", go).transform;
@@ -152,7 +156,6 @@ public static partial class Scenes
 		item.toggle.group = 1;
 		item.button = item.GetComponent<UIButton>();
 		Host.FillBlankReferences(item);
-		return shop;
 	}
 
 	// puts blank parts (objects or components) under the panel that shows them

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,7 +20,6 @@ public class LobbyMain : MonoBehaviour
 
     //! 로비 메뉴 (아이템 샵이 열리면 숨김)
     public GameObject goMenu;
-    public ItemShop itemShop;
     public CashShop cashShop;
     public GameObject randomMachine;
     public GameObject goGameQuit;
@@ -94,19 +92,11 @@ public class LobbyMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets the item shop's state before its toggle: the menu comes back as the shop closes. The
-    /// shop is told when its 0.3 s slide has ended.
+    /// Gets the item shop's state before its toggle: the menu comes back as the shop closes.
     /// </summary>
     public void ClickShop(bool isShow)
     {
         goMenu.SetActive(isShow);
-        StartCoroutine(ShopMoveFinish());
-    }
-
-    IEnumerator ShopMoveFinish()
-    {
-        yield return new WaitForSeconds(0.3f);
-        itemShop.ShowMoveFinish();
     }
 
     public void ClickCashGold()

@@ -252,7 +252,7 @@ public class LobbyJobsTests : TestBase
 		Tap("Menu/Shop");
 		Run(0.5f);
 		Assert.False(Shown("Menu"));
-		Assert.Same(Main.itemShop, Main.popupMono.Peek());
+		Assert.Same(Find<ItemShop>(), Main.popupMono.Peek());
 		Assert.True(Ui("ItemShop/GunList/W01").GetComponent<ShopItem>().toggle.value);
 
 		// a locked weapon: its price, bought with gold once, unlocked and equipped on the preview
@@ -282,7 +282,7 @@ public class LobbyJobsTests : TestBase
 		Assert.Equal("PoliceMan_01", Player.equipCharacterSkin);
 		Assert.StartsWith("PoliceMan_01", SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter.name);
 		Tap("RandomMachine/Close");
-		Assert.Same(Main.itemShop, Main.popupMono.Peek());
+		Assert.Same(Find<ItemShop>(), Main.popupMono.Peek());
 
 		// items: a fourth selection refunds the oldest; cancel refunds the picked one
 		Tap("ItemShop/Tabs/Item");
@@ -497,7 +497,7 @@ public class LobbyJobsTests : TestBase
 		Assert.Equal(2999, Player.gold);
 		Assert.DoesNotContain("shotgun", Player.possessWeapon);
 		Assert.Equal("y1h", Player.equipWeaponID);
-		Assert.Same(Main.itemShop, Main.popupMono.Peek());
+		Assert.Same(Find<ItemShop>(), Main.popupMono.Peek());
 		NoErrors();
 	}
 }
