@@ -23,6 +23,8 @@ public abstract class TestBase : IDisposable
 		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+		// the more-games list's address points at this machine, where nothing answers unless a test serves it
+		Environment.SetEnvironmentVariable("WWW_REWRITE", "https://cdn.example/=http://127.0.0.1:1/");
 		Host.Reset();
 
 		if (Social.Active is PlayGamesPlatform) ((PlayGamesPlatform)Social.Active).SignOut();
