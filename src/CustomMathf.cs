@@ -20,11 +20,7 @@ public static class CustomMathf
 
     static T Result<T>(Object clone) where T : Object
     {
-        GameObject go = clone as GameObject;
-        if (go == null)
-        {
-            go = ((Component)clone).gameObject;
-        }
+        GameObject go = TransformOf(clone).gameObject;
         if (typeof(T) == typeof(GameObject))
         {
             return go as T;

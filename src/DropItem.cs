@@ -25,7 +25,7 @@ public class DropItem : MonoBehaviour {
 		time += Time.deltaTime;
 		PlayerMgr mgr = SingletonMonoBehaviour<PlayerMgr>.Instance;
 		PlayerCharacter player = mgr.playerCharacter;
-		Character holder = mgr.alternativeCharacter != null ? (Character)mgr.alternativeCharacter : player;
+		Character holder = mgr.controlledCharacter;
 		if (player != null && !player.isDead) {
 			Vector3 offset = holder.transform.position - transform.position;
 			offset.y = 0;

@@ -27,8 +27,7 @@ public class EffectAciderGround : MonoBehaviour {
 		if (tickTime > 0) {
 			return;
 		}
-		PlayerMgr mgr = SingletonMonoBehaviour<PlayerMgr>.Instance;
-		Character target = mgr.alternativeCharacter != null ? (Character)mgr.alternativeCharacter : mgr.playerCharacter;
+		Character target = SingletonMonoBehaviour<PlayerMgr>.Instance.controlledCharacter;
 		if (target == null) {
 			return;
 		}

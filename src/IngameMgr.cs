@@ -61,8 +61,7 @@ public class IngameMgr : MonoBehaviour
             if (!player.isDead)
                 yield break;
             // Jump hides the offer without taking it off the popup stack.
-            if (IngameUIMgr.Instance.popupMono.Count > 0 && IngameUIMgr.Instance.popupMono.Peek() == revivalSelection)
-                IngameUIMgr.Instance.popupMono.Pop();
+            LobbyMono.PopIfTop(IngameUIMgr.Instance.popupMono, revivalSelection);
         }
         ShowResult();
     }

@@ -37,21 +37,13 @@ public class LobbyMain : MonoBehaviour
     public int Gold
     {
         get { return GameDataMgr.playerData.gold; }
-        set
-        {
-            GameDataMgr.playerData.gold = value;
-            RefreshGoods();
-        }
+        set { GameDataMgr.playerData.gold = value; }
     }
 
     public int Crystal
     {
         get { return GameDataMgr.playerData.crystal; }
-        set
-        {
-            GameDataMgr.playerData.crystal = value;
-            RefreshGoods();
-        }
+        set { GameDataMgr.playerData.crystal = value; }
     }
 
     void Awake()
@@ -67,16 +59,12 @@ public class LobbyMain : MonoBehaviour
         CheckIndemnification();
     }
 
-    void RefreshGoods()
-    {
-        lbGold.text = GameDataMgr.playerData.gold.ToString();
-        lbCrystal.text = GameDataMgr.playerData.crystal.ToString();
-    }
-
     void Update()
     {
-        // The cash shop and other popups change playerData directly, so the labels follow it.
-        RefreshGoods();
+        // The labels follow playerData here, not in the Gold/Crystal setters: the cash shop changes
+        // playerData directly.
+        lbGold.text = GameDataMgr.playerData.gold.ToString();
+        lbCrystal.text = GameDataMgr.playerData.crystal.ToString();
 
         if (!isIndemnification)
             CheckIndemnification();
@@ -113,11 +101,7 @@ public class LobbyMain : MonoBehaviour
     {
         cashShop.gameObject.SetActive(true);
         // The close button does not pop, so its callback does.
-        cashShop.SetShop(type, () =>
-        {
-            if (popupMono.Count > 0 && popupMono.Peek() == cashShop)
-                popupMono.Pop();
-        });
+        cashShop.SetShop(type, () => LobbyMono.PopIfTop(popupMono, cashShop));
         // Switching lists while the shop is open keeps a single entry.
         if (!popupMono.Contains(cashShop))
             popupMono.Push(cashShop);
@@ -146,8 +130,7 @@ public class LobbyMain : MonoBehaviour
     public void ClickIndemnificationClose()
     {
         indemnification.gameObject.SetActive(false);
-        if (popupMono.Count > 0 && popupMono.Peek() == indemnification)
-            popupMono.Pop();
+        LobbyMono.PopIfTop(popupMono, indemnification);
     }
     #endregion
 

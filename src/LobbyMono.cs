@@ -13,7 +13,15 @@ public class LobbyMono : MonoBehaviour
     public virtual void Close(Stack<LobbyMono> popupMono)
     {
         gameObject.SetActive(false);
-        if (popupMono.Count > 0 && popupMono.Peek() == this)
+        PopIfTop(popupMono, this);
+    }
+
+    /// <summary>
+    /// Pops popup only when it is the top of the stack.
+    /// </summary>
+    public static void PopIfTop(Stack<LobbyMono> popupMono, LobbyMono popup)
+    {
+        if (popupMono.Count > 0 && popupMono.Peek() == popup)
         {
             popupMono.Pop();
         }

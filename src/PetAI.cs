@@ -30,7 +30,7 @@ public class PetAI : MonoBehaviour {
 
 	void Update() {
 		PlayerMgr mgr = SingletonMonoBehaviour<PlayerMgr>.Instance;
-		Character owner = mgr.alternativeCharacter != null ? (Character)mgr.alternativeCharacter : mgr.playerCharacter;
+		Character owner = mgr.controlledCharacter;
 		if (owner == null || mgr.playerCharacter.isDead) {
 			return;
 		}

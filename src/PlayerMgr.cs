@@ -13,6 +13,14 @@ public class PlayerMgr : SingletonMonoBehaviour<PlayerMgr>
     public AlternativeCharacter alternativeCharacter { get; set; }
     public PetAI pet { get; private set; }
 
+    /// <summary>
+    /// The character the player controls: the skill's alternative character while it exists.
+    /// </summary>
+    public PlayerCharacter controlledCharacter
+    {
+        get { return alternativeCharacter != null ? alternativeCharacter : playerCharacter; }
+    }
+
     bool isLobby;
 
     void Awake()
