@@ -7,15 +7,13 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
-public class VelrovoGoogleIAB : MonoBehaviour
+public class VelrovoGoogleIAB : PluginSingleton<VelrovoGoogleIAB>
 {
 	public const int BILLING_RESPONSE_RESULT_OK = 0;
 	const int BILLING_RESPONSE_RESULT_ERROR = 6;
 	public const int IABHELPER_USER_CANCELLED = -1005;
 
 	public enum PurchaseAnswer { Unpaid, Paid, Cancelled }
-
-	static VelrovoGoogleIAB _instance;
 
 	public Action<int> OnSetupFinished;
 	public Action<string> OnPurchaseStart;
@@ -31,24 +29,6 @@ public class VelrovoGoogleIAB : MonoBehaviour
 	readonly List<Dictionary<string, string>> prices = new List<Dictionary<string, string>>();
 	public PurchaseAnswer nextPurchase = PurchaseAnswer.Unpaid;
 	public List<string> ownedPurchases = new List<string>();
-
-	public static VelrovoGoogleIAB Instance
-	{
-		get
-		{
-			if (_instance == null)
-			{
-				_instance = FindObjectOfType<VelrovoGoogleIAB>();
-				if (_instance == null)
-				{
-					GameObject container = new GameObject("VelrovoGoogleIAB");
-					_instance = container.AddComponent<VelrovoGoogleIAB>();
-					DontDestroyOnLoad(container);
-				}
-			}
-			return _instance;
-		}
-	}
 
 	public void SetPrice(string sku, string price, string currencyCode)
 	{

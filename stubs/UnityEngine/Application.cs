@@ -33,15 +33,24 @@ namespace UnityEngine
 			}
 		}
 
-		// from the locale: LC_ALL, else LANG ("ko_KR.UTF-8" is Korean)
-		public static SystemLanguage systemLanguage
+		// the process locale, LC_ALL else LANG, without its codeset ("ko_KR.UTF-8" gives "ko_KR"); null when unset
+		internal static string locale
 		{
 			get
 			{
 				string l = Environment.GetEnvironmentVariable("LC_ALL");
 				if (string.IsNullOrEmpty(l)) l = Environment.GetEnvironmentVariable("LANG");
-				if (string.IsNullOrEmpty(l)) return SystemLanguage.Unknown;
-				l = l.Split('.', '@')[0];
+				return string.IsNullOrEmpty(l) ? null : l.Split('.', '@')[0];
+			}
+		}
+
+		// from the locale ("ko_KR" is Korean)
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				string l = locale;
+				if (l == null) return SystemLanguage.Unknown;
 				switch (l.Split('_', '-')[0].ToLowerInvariant())
 				{
 					case "zh": return l.Contains("TW") || l.Contains("HK") || l.Contains("MO") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;

@@ -108,10 +108,11 @@ namespace UnityEngine
 		void Send(string methodName, bool hasValue, object value, SendMessageOptions options)
 		{
 			bool received = false;
+			object[] args = hasValue ? new object[] { value } : new object[0];
 			foreach (Component c in components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && !mb.destroyed && Host.Call(mb, methodName, hasValue ? new object[] { value } : new object[0])) received = true;
+				if (mb != null && !mb.destroyed && Host.Call(mb, methodName, args)) received = true;
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

@@ -74,16 +74,17 @@ namespace UnityEngine
 		{
 			Time.Advance(deltaTime);
 			Input.NextFrame();
-			StartNew();
+			// Start runs only here: the behaviours started by now are all that this frame's messages can reach
+			List<MonoBehaviour> started = StartNew();
 			while (Time.fixedAccum >= Time.fixedDeltaTime - Eps)
 			{
 				Time.fixedAccum -= Time.fixedDeltaTime;
 				Time.inFixed = true;
-				foreach (MonoBehaviour mb in Behaviours()) if (mb.onEnabled && mb.started) Call(mb, "FixedUpdate", none);
+				Send(started, "FixedUpdate");
 				Physics.FixedStep();
 				Time.inFixed = false;
 			}
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.onEnabled && mb.started) Call(mb, "Update", none);
+			Send(started, "Update");
 			RunRoutines(false);
 			foreach (Invocation i in invokes.ToArray())
 			{
@@ -92,13 +93,13 @@ namespace UnityEngine
 				if (i.owner && !Call(i.owner, i.method, none)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 			foreach (GameObject g in live.ToArray())
-				foreach (Component c in g.components.ToArray())
+				foreach (Component c in g.components.FindAll(HasEngineUpdate))
 				{
 					Behaviour b = c as Behaviour;
 					if (c.destroyed || !g.activeInHierarchy || (b != null && !b.enabled)) continue;
 					try { c.EngineUpdate(); } catch (Exception e) { Debug.LogException(e); }
 				}
-			foreach (MonoBehaviour mb in Behaviours()) if (mb.onEnabled && mb.started) Call(mb, "LateUpdate", none);
+			Send(started, "LateUpdate");
 			RunRoutines(true);
 			EndOfFrame();
 		}
@@ -122,34 +123,49 @@ namespace UnityEngine
 
 		// ---- engine internals ----
 
-		internal static List<MonoBehaviour> Behaviours()
+		// the behaviours on active objects
+		internal static List<MonoBehaviour> Behaviours() { return OnActive(All()); }
+
+		static List<MonoBehaviour> All()
 		{
 			List<MonoBehaviour> r = new List<MonoBehaviour>();
 			foreach (GameObject g in live)
-				if (!g.destroyed && g.activeInHierarchy)
-					foreach (Component c in g.components) { MonoBehaviour mb = c as MonoBehaviour; if (mb != null) r.Add(mb); }
+				foreach (Component c in g.components) { MonoBehaviour mb = c as MonoBehaviour; if (mb != null) r.Add(mb); }
 			return r;
 		}
 
-		// Start before the first Update (also for behaviours made by other Starts)
-		static void StartNew()
+		// onEnabled already says the object is active: only the others need the walk up the parents
+		static List<MonoBehaviour> OnActive(List<MonoBehaviour> mbs) { return mbs.FindAll(mb => mb.onEnabled || mb.gameObject.activeInHierarchy); }
+
+		// to those on an active object as the round begins, each if still enabled there when its turn comes
+		static void Send(List<MonoBehaviour> mbs, string message)
 		{
+			foreach (MonoBehaviour mb in OnActive(mbs)) if (mb.onEnabled) Call(mb, message, none);
+		}
+
+		// Start before the first Update (also for behaviours made by other Starts); answers all the started ones
+		static List<MonoBehaviour> StartNew()
+		{
+			List<MonoBehaviour> all = All();
 			for (int pass = 0; pass < 10; pass++)
 			{
 				bool any = false;
-				foreach (MonoBehaviour mb in Behaviours())
+				foreach (MonoBehaviour mb in OnActive(all.FindAll(x => !x.started)))
 					if (mb.onEnabled && !mb.started) { mb.started = true; any = true; Call(mb, "Start", none); }
-				if (!any) return;
+				if (!any) break;
+				all = All();
 			}
+			return all.FindAll(mb => mb.started);
 		}
 
 		static void EndOfFrame()
 		{
 			for (int pass = 0; pass < 10; pass++)
 			{
-				List<KeyValuePair<Object, double>> due = pendingDestroy.FindAll(p => Time.t + Eps >= p.Value);
+				Predicate<KeyValuePair<Object, double>> isDue = p => Time.t + Eps >= p.Value;
+				List<KeyValuePair<Object, double>> due = pendingDestroy.FindAll(isDue);
 				if (due.Count == 0) break;
-				pendingDestroy.RemoveAll(p => Time.t + Eps >= p.Value);
+				pendingDestroy.RemoveAll(isDue);
 				foreach (KeyValuePair<Object, double> p in due) DestroyNow(p.Key);
 			}
 			if (pendingScene < 0) return;
@@ -208,6 +224,17 @@ namespace UnityEngine
 			return noArgs;
 		}
 
+		// whether a component's type overrides EngineUpdate, looked up once per type
+		static Dictionary<Type, bool> engineUpdates = new Dictionary<Type, bool>();
+		static bool HasEngineUpdate(Component c)
+		{
+			Type t = c.GetType();
+			bool r;
+			if (!engineUpdates.TryGetValue(t, out r))
+				engineUpdates[t] = r = t.GetMethod("EngineUpdate", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType != typeof(Component);
+			return r;
+		}
+
 		// Awake on the first activation, OnEnable/OnDisable as the object and the behaviour turn on and off
 		internal static void Refresh(GameObject go)
 		{
@@ -220,8 +247,8 @@ namespace UnityEngine
 			if (loading || mb.destroyed) return;
 			GameObject go = mb.gameObject;
 			if (!go.isAsset && go.activeInHierarchy && !mb.awoken) { mb.awoken = true; Call(mb, "Awake", none); }
-			bool active = !mb.destroyed && !go.isAsset && go.activeInHierarchy;
-			if (active && mb.enabled != mb.onEnabled || !active && mb.onEnabled)
+			bool active = !go.isAsset && go.activeInHierarchy;
+			if (mb.onEnabled != (active && mb.enabled))
 			{
 				mb.onEnabled = !mb.onEnabled;
 				Call(mb, mb.onEnabled ? "OnEnable" : "OnDisable", none);

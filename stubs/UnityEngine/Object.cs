@@ -41,14 +41,14 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (!obj) return;
-			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
+			GameObject go = GameObjectOf(obj);
 			if (go != null && go.isAsset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
 			Host.pendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.t + t));
 		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			GameObject go = GameObjectOf(target);
 			if (go != null) go.dontDestroy = true;
 		}
 
@@ -73,8 +73,7 @@ namespace UnityEngine
 		static Object Clone(Object original, bool hasPose, Vector3 pos, Quaternion rot)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-			Component comp = original as Component;
-			GameObject src = comp != null ? comp.gameObject : original as GameObject;
+			GameObject src = GameObjectOf(original);
 			if (src == null)
 			{
 				Object o = (Object)original.MemberwiseClone();
@@ -93,6 +92,9 @@ namespace UnityEngine
 			Host.Activate(root);
 			return (Object)map[original];
 		}
+
+		// the GameObject that o is or belongs to; null for other objects (clips, materials...)
+		static GameObject GameObjectOf(Object o) { Component c = o as Component; return c != null ? c.gameObject : o as GameObject; }
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<Component> pairs)
 		{

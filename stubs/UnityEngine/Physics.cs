@@ -119,10 +119,8 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
-		static LayerMask() { Builtin(); }
-		static void Builtin()
+		static LayerMask()
 		{
-			layers.Clear();
 			layers["Default"] = 0; layers["TransparentFX"] = 1; layers["Ignore Raycast"] = 2; layers["Water"] = 4; layers["UI"] = 5;
 		}
 		public static int NameToLayer(string layerName)
@@ -151,10 +149,8 @@ namespace UnityEngine
 
 		static List<Collider> Live()
 		{
-			List<Collider> r = new List<Collider>();
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
-				if (c != null && c.enabled && c.gameObject.activeInHierarchy) r.Add(c);
-			return r;
+			// FindObjectsOfType answers live components on active objects only
+			return new List<Collider>(Object.FindObjectsOfType<Collider>()).FindAll(c => c.enabled);
 		}
 
 		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
@@ -232,8 +228,8 @@ namespace UnityEngine
 
 		static void Send(string msg, Collider a, Collider b)
 		{
-			if (a != null && b != null) a.gameObject.SendMessage(msg, b, SendMessageOptions.DontRequireReceiver);
-			if (a != null && b != null) b.gameObject.SendMessage(msg, a, SendMessageOptions.DontRequireReceiver);
+			a.gameObject.SendMessage(msg, b, SendMessageOptions.DontRequireReceiver);
+			b.gameObject.SendMessage(msg, a, SendMessageOptions.DontRequireReceiver);
 		}
 
 	}

@@ -129,7 +129,7 @@ namespace UnityEngine
 			get
 			{
 				List<Camera> r = new List<Camera>();
-				foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c != null && c.enabled) r.Add(c);
+				foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.enabled) r.Add(c);
 				return r.ToArray();
 			}
 		}
