@@ -43,6 +43,9 @@ public abstract class Character : MonoBehaviour {
 		moveSlow = animationSlow = 1;
 		if (audioSource == null)
 			audioSource = GetComponent<AudioSource>();
+		// Characters made after the option applied the effect volume follow it too.
+		if (audioSource != null)
+			audioSource.volume = NGUITools.soundVolume;
 		characterCollider = GetComponent<BoxCollider>();
 		characterParts = GetComponentInChildren<CharacterParts>();
 	}

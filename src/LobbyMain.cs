@@ -55,6 +55,7 @@ public class LobbyMain : MonoBehaviour
     void Start()
     {
         UILoading.EndTiming();
+        UIFadeInOut.FadeOut();
         goContinue.SetActive(GameDataMgr.isContinueState);
         CheckIndemnification();
     }
@@ -169,6 +170,7 @@ public class LobbyMain : MonoBehaviour
     {
         GameDataMgr.IsLoadedGame = isLoadedGame;
         GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Ingame;
+        UIFadeInOut.FadeIn(null, string.Empty, 0.5f, 0.5f, false, true);
         Application.LoadLevel((int)GameDataMgr.Scene.Ingame);
     }
     #endregion

@@ -1,5 +1,3 @@
-using System;
-using System.Threading;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,20 +5,6 @@ using Xunit;
 
 public class BootTests : TestBase
 {
-	// frames until done (at most a minute of game time); the clock moves on a little each frame for the web requests
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 3600 && !done(); i++) { Host.Frame(); Thread.Sleep(1); }
-	}
-
-	static int SceneIndex { get { return SceneManager.GetActiveScene().buildIndex; } }
-
-	static void BootToLobby()
-	{
-		RunUntil(() => SceneIndex >= 2);
-		Run(1f);
-	}
-
 	[Fact]
 	public void J01_BootToLobby_PassesIntroAndLogo_StartsServicesOnce()
 	{

@@ -288,6 +288,7 @@ public class IngameJobsTests : TestBase
 		AudioSource[] sources = UnityEngine.Object.FindObjectsOfType<AudioSource>();
 		Assert.True(sources.Length > 2);
 		Assert.All(sources, a => Assert.Equal(a == ui ? 0.7f : 0f, a.volume));
+		Assert.Equal(0f, Spawn("zombie", new Vector3(0f, 0f, 30f)).audioSource.volume);
 		Click(Child(option, "ClickEffectSound"));
 		Assert.All(sources, a => Assert.Equal(a == ui ? 0.7f : 1f, a.volume));
 		Click(Child(option, "ClickShadowEffect"));

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using Facebook.Unity;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Each test starts in a fresh world: its own persistent data folder, the host reset, the stand-ins' and the
@@ -69,6 +71,20 @@ public abstract class TestBase : IDisposable
 	{
 		Host.LoadScene(index);
 		Host.Run(seconds);
+	}
+
+	// frames until done (at most a minute of game time); the clock moves on a little each frame for the web requests
+	protected static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 3600 && !done(); i++) { Host.Frame(); Thread.Sleep(1); }
+	}
+
+	protected static int SceneIndex { get { return SceneManager.GetActiveScene().buildIndex; } }
+
+	protected static void BootToLobby()
+	{
+		RunUntil(() => SceneIndex >= 2);
+		Run(1f);
 	}
 
 	// the lobby as the logo scene leaves it: tables, native bridge, ads and billing started, the level set

@@ -41,10 +41,9 @@ public class UiControlTests : TestBase
 		NewUICamera();
 		Receiver r = NewReceiver();
 		UIFadeInOut.FadeIn(r.gameObject, "OnCovered");
-		UIFadeInOut fade = Find<UIFadeInOut>();
 		Assert.Null(UICamera.eventHandler);
-		Assert.True(fade.logo.activeSelf);
-		Assert.DoesNotContain(fade.loadingTexture, t => t.gameObject.activeSelf);
+		Assert.True(Find<UIFadeInOut>().logo.activeSelf);
+		Assert.DoesNotContain(Find<UIFadeInOut>().loadingTexture, t => t.gameObject.activeSelf);
 		Run(0.5f);
 		Assert.Empty(r.got);
 		Run(1.5f);
@@ -87,6 +86,20 @@ public class UiControlTests : TestBase
 		Assert.Equal(0f, canvas.alpha);
 		Assert.False(child.activeSelf);
 		Assert.Equal(new[] { "OnFaded", "OnFaded" }, faded.got);
+
+		// from the start: the logo's overlay comes down in the lobby; Start covers the load with a loading picture
+		Time.timeScale = 1f;
+		Host.LoadScene(0);
+		BootToLobby();
+		Assert.Null(Find<UIFadeInOut>());
+		Assert.NotNull(UICamera.eventHandler);
+		Tap("Menu/Start");
+		UIFadeInOut fade = Find<UIFadeInOut>();
+		Assert.False(fade.logo.activeSelf);
+		Assert.Single(fade.loadingTexture, t => t.gameObject.activeSelf);
+		Run(2f);
+		Assert.Equal(4, SceneIndex);
+		Assert.Null(Find<UIFadeInOut>());
 	}
 
 	[Fact]
