@@ -19,8 +19,12 @@ public static partial class Scenes
 			GameObject alt = Body(typeof(AlternativeCharacter), "Prefabs/Skill/" + TableMgr.GetSkillInfo(id).modelName);
 			Weapon(typeof(Gun), null).transform.SetParent(alt.transform.Find("Skin/RightHand"), false);
 		}
-		Weapon(typeof(Gun), "Weapon_Gun");
-		Weapon(typeof(Shotgun), "Weapon_Shotgun");
+		// each weapon's model, Weapon_<class>, holds that Weapon class
+		foreach (string id in TableMgr.GetShopBuyInfos(BuyType.Weapon))
+		{
+			string model = TableMgr.GetWeaponInfo(id).modelName;
+			Weapon(typeof(Weapon).Assembly.GetType(model.Substring("Weapon_".Length)), model);
+		}
 		foreach (string id in TableMgr.GetShopBuyInfos(BuyType.Pet))
 			Prefab("Prefabs/Pet/" + id, id, typeof(PetAI));
 
@@ -179,8 +183,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>A weapon prefab of that Weapon type with its muzzle, bullet, flash and effects (registered as
-	/// Prefabs/Weapon/name unless name is null). Tests may register one under a WeaponInfo's modelName.</summary>
-	public static GameObject Weapon(Type type, string name)
+	/// Prefabs/Weapon/name unless name is null).</summary>
+	static GameObject Weapon(Type type, string name)
 	{
 		GameObject go = Prefab(name != null ? "Prefabs/Weapon/" + name : null, name ?? type.Name, typeof(AudioSource));
 		if (typeof(Gun).IsAssignableFrom(type)) go.AddComponent<RaycastHitCollider>();

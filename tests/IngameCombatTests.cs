@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
@@ -27,15 +28,11 @@ public class IngameCombatTests : TestBase
 	// a standing target
 	static NpcCharacter Dummy(string id, Vector3 pos) { return Standing(Spawn(id, pos)); }
 
-	// the weapon equipped instead of y1h's model, with y1h's numbers; the last targets carried off the line of fire
-	static void Equip(Type weapon)
+	// a new run with that weapon equipped in the player data, as the item shop leaves it
+	void Equip(string weaponId)
 	{
-		List<NpcCharacter> list = Enemies.GetEnemyList();
-		for (int i = 0; i < list.Count; i++) list[i].transform.position = new Vector3(-40f, 0f, -40f + 2f * i);
-		Host.RegisterAsset("Prefabs/Weapon/Weapon_Gun", Scenes.Weapon(weapon, null));
-		ResourceMgr.LoadInGameData();
-		SingletonMonoBehaviour<PlayerMgr>.Instance.SetWeapon("y1h");
-		Host.Frame();
+		GameDataMgr.playerData.equipWeaponID = weaponId;
+		StartRun(new StageInfo());
 	}
 
 	static void Fire(float seconds)
@@ -89,6 +86,11 @@ public class IngameCombatTests : TestBase
 		list.Find(e => e.id == "soldier").Hit(999, HitType.Normal, false);
 		Assert.Equal("11", Hud.lbEnemyKill.text);
 		NoErrors();
+
+		// the shipped stage goes past wave 20 and 2000 kills: its targets add up to that, each within its wave's budget
+		List<StageInfo.WaveInfo> waves = TableMgr.GetStageInfo("Jpt").waveInfos;
+		Assert.True(waves.Count > 20 && waves.Sum(w => w.nextKillCount) >= 2000);
+		Assert.All(waves, w => Assert.True(w.enemyInfos.Sum(e => e.totalCount) >= w.nextKillCount));
 	}
 
 	[Fact]
@@ -238,7 +240,7 @@ public class IngameCombatTests : TestBase
 		Run(6f);
 
 		// shotgun: a fan of pellets, hits applied one every 0.1 s
-		Equip(typeof(Shotgun));
+		Equip("shotgun");
 		NpcCharacter[] fan = { Dummy("zombie", new Vector3(-1f, 0f, 5f)), Dummy("zombie", new Vector3(0f, 0f, 5f)), Dummy("zombie", new Vector3(1.6f, 0f, 5f)) };
 		Fire(0.02f);
 		Assert.InRange(Array.FindAll(fan, e => e.Health < 30).Length, 0, 1);
@@ -247,7 +249,7 @@ public class IngameCombatTests : TestBase
 
 		// minigun: 10 a hit, no spread, pushes back; its barrel spins up at 100 a second to 50 degrees a frame, and
 		// down again when the trigger is let go
-		Equip(typeof(Minigun));
+		Equip("minigun");
 		NpcCharacter big = Dummy("charger", new Vector3(0f, 0f, 6f));
 		Transform barrel = ((Minigun)Player.weapon).tfBarrel;
 		Func<float, float> turn = s => { Host.Run(s); Quaternion q = barrel.localRotation; Host.Frame(); return Quaternion.Angle(q, barrel.localRotation); };
@@ -260,7 +262,7 @@ public class IngameCombatTests : TestBase
 		Assert.True(big.transform.position.z > 6.2f);
 
 		// RPG: the blast hurts what is within 4 of the hit
-		Equip(typeof(RPG));
+		Equip("rpg");
 		NpcCharacter hit = Dummy("charger", new Vector3(0f, 0f, 8f)), near = Dummy("charger", new Vector3(3f, 0f, 8f)), away = Dummy("charger", new Vector3(0f, 0f, 14f));
 		Fire(0.1f);
 		Run(0.3f);
@@ -268,7 +270,7 @@ public class IngameCombatTests : TestBase
 		Assert.Equal(60, away.Health);
 
 		// railgun: through up to 7
-		Equip(typeof(Railgun));
+		Equip("railgun");
 		List<NpcCharacter> line = new List<NpcCharacter>();
 		for (int i = 0; i < 8; i++) line.Add(Dummy("charger", new Vector3(0f, 0f, 20f + 2f * i)));
 		Fire(0.1f);
@@ -277,13 +279,13 @@ public class IngameCombatTests : TestBase
 		Assert.Equal(60, line[7].Health);
 
 		// sniper: what is under the reticle dies
-		Equip(typeof(Sniper));
+		Equip("sniper");
 		NpcCharacter aimed = Dummy("charger", new Vector3(0.3f, 0f, 6f));
 		Fire(0.5f);
 		Assert.True(aimed.isDead);
 
 		// ice thrower: its stream freezes instead of hurting
-		Equip(typeof(IceThrower));
+		Equip("icethrower");
 		NpcCharacter frozen = Dummy("charger", new Vector3(0f, 0f, 5f));
 		Fire(0.3f);
 		Assert.Equal(0.5f, frozen.moveSlow);
