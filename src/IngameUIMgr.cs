@@ -52,6 +52,13 @@ public class IngameUIMgr : SingletonMonoBehaviour<IngameUIMgr>
             EnemyKill(0);
             SetLevel(1);
         }
+        else
+        {
+            // A run saved in a break resumes no wave, so its wave and remaining kills are shown from the save.
+            GameDataMgr.IngameEnemyInfo enemyInfo = GameDataMgr.ingameData.enemyInfo;
+            lbWave.text = (enemyInfo.waveCount + 1).ToString();
+            SetRemainWaveInfo(enemyInfo.nextEnemyCount, enemyInfo.enemyCount);
+        }
     }
 
     void Update()

@@ -198,6 +198,17 @@ public class SaveJobsTests : TestBase
 		Kill(1);
 		StageInfo.WaveInfo wave = SingletonMonoBehaviour<EnemyMgr>.Instance.stageInfo.waveInfos[saved.enemyInfo.waveCount];
 		Assert.Equal(alive - 1 + wave.enemyInfos.Sum(e => e.totalCount - saved.enemyInfo.enemyCounts[e.enemyId]), Enemies.Count);
+
+		// saved in the break after the wave: its number and remaining kills show again from the start
+		for (int i = 0; i < 40 && !hud.congWaveUpObject.activeSelf; i++) { Kill(1); Host.Frame(); }
+		Assert.True(hud.congWaveUpObject.activeSelf);
+		labels = new[] { hud.lbWave.text, hud.lbRemainWave.text };
+		Application.Quit();
+		Restart();
+		OpenLobby();
+		Tap("Continue/Continue");
+		Run(0.5f);
+		Assert.Equal(labels, new[] { IngameUIMgr.Instance.lbWave.text, IngameUIMgr.Instance.lbRemainWave.text });
 		NoErrors();
 	}
 
