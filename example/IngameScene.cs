@@ -86,6 +86,10 @@ public static partial class Scenes
 		RadarController radar = Part<RadarController>(hud.gameObject, "Radar");
 		Go("DotGroup", Go("RadarPanel", radar.gameObject));
 		radar.mapTexture.AddComponent<UITexture>();
+		// a 100-pixel radius; at 5 pixels a unit, enemies within 20 units show inside, the rest on the rim (70·√2 out)
+		radar.radarRidus = 100f;
+		radar.radarOutRidus = 70f;
+		radar.radarZoom = 5f;
 		hud.radarController = radar;
 
 		UISkillButton skill = Part<UISkillButton>(hud.gameObject, "SkillButton");
@@ -142,7 +146,7 @@ public static partial class Scenes
 		revival.cashShop.transform.Find("Close").GetComponent<UIButton>().onClick.Add(new EventDelegate(revival, "ClickCashShopClocse"));
 		mgr.revivalSelection = revival;
 
-		Part<LobbyPopup>(ui).ingameUIMgr = hud;
+		NewPopup(ui).ingameUIMgr = hud;
 
 		result.gameObject.SetActive(false);
 		revival.gameObject.SetActive(false);

@@ -18,6 +18,10 @@ public static partial class Scenes
 	static void BuildLobby()
 	{
 		GameObject root = Go("UI Root", null, typeof(Camera), typeof(UICamera));
+		// the root's fit for wide screens and notches (no anchors are built)
+		UIRootLobbyController fit = root.AddComponent<UIRootLobbyController>();
+		fit.uiRoot = new[] { root.AddComponent<UIRoot>() };
+		fit.topLeft = fit.topRight = fit.left = fit.Right = fit.bottom = fit.bottomLeft = fit.bottomRight = new UIAnchor[0];
 		Go("PlayerMgr", null).AddComponent<PlayerMgr>();
 
 		LobbyMain main = Go("LobbyMain", root).AddComponent<LobbyMain>();
@@ -51,6 +55,7 @@ public static partial class Scenes
 		option.backgroundSound.loop = true;
 		option.goCouponButton = Go("Coupon", opt);
 		Go("Label", option.goCouponButton, typeof(UILabel));
+		option.goCouponButton.SetActive(false);
 		Host.FillBlankReferences(option);
 
 		LanguagePopup language = Go("LanguagePopup", root).AddComponent<LanguagePopup>();
@@ -89,11 +94,7 @@ public static partial class Scenes
 		main.goGameQuit = quit.gameObject;
 		quit.gameObject.SetActive(false);
 
-		LobbyPopup popup = Part<LobbyPopup>(root);
-		popup.lobbyMain = main;
-		Nest(popup.goPopup, popup.goChoose, popup.goAccept, popup.lbContent);
-		Nest(popup.goChoose, popup.btChooseAccept, popup.btChooseCancel);
-		Nest(popup.goAccept, popup.btAccept);
+		NewPopup(root).lobbyMain = main;
 		ReviewPopup review = Part<ReviewPopup>(root);
 		review.lobbyMain = main;
 		Nest(review.goPopup, review.goChoose, review.goAccept, review.lbContent);
@@ -156,6 +157,17 @@ public static partial class Scenes
 		item.toggle.group = 1;
 		item.button = item.GetComponent<UIButton>();
 		Host.FillBlankReferences(item);
+		item.goLock.SetActive(false);
+	}
+
+	// the message popup: its choose and accept panels and its text under the panel that shows them
+	static LobbyPopup NewPopup(GameObject root)
+	{
+		LobbyPopup popup = Part<LobbyPopup>(root);
+		Nest(popup.goPopup, popup.goChoose, popup.goAccept, popup.lbContent);
+		Nest(popup.goChoose, popup.btChooseAccept, popup.btChooseCancel);
+		Nest(popup.goAccept, popup.btAccept);
+		return popup;
 	}
 
 	// puts blank parts (objects or components) under the panel that shows them

@@ -129,8 +129,7 @@ public class IngameJobsTests : TestBase
 		Loadout().selectSkills.Add("OVP");
 		Begin(false);
 		RadarController radar = IngameUIMgr.Instance.radarController;
-		radar.radarRidus = 10f;
-		radar.radarOutRidus = 8f;
+		float zoom = radar.radarZoom;
 		Transform map = radar.inRadarGroup.transform;
 		Vector3 map0 = map.localPosition, start = Player.transform.position;
 
@@ -138,7 +137,7 @@ public class IngameJobsTests : TestBase
 		Host.Frame();
 		Vector3 moved = Player.transform.position - start;
 		Assert.True(moved.magnitude > 1f);
-		Near(map0 - new Vector3(moved.x, moved.z, 0f), map.localPosition);
+		Near(map0 - new Vector3(moved.x, moved.z, 0f) * zoom, map.localPosition);
 
 		// a dot per live enemy: where it is within the radius, on the rim in its direction beyond
 		NpcCharacter near = Dummy("zombie", new Vector3(3f, 0f, 4f));
@@ -146,7 +145,7 @@ public class IngameJobsTests : TestBase
 		Host.Frame();
 		Assert.True(near.radarDot.activeSelf);
 		Assert.NotSame(near.radarDot, far[0].radarDot);
-		Near(map0 + new Vector3(3f, 4f, 0f), near.radarDot.transform.localPosition);
+		Near(map0 + new Vector3(3f, 4f, 0f) * zoom, near.radarDot.transform.localPosition);
 		float rim = far[0].radarDot.transform.localPosition.magnitude;
 		foreach (NpcCharacter e in far)
 		{

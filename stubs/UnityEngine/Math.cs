@@ -304,7 +304,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
+		// seeded from the clock, so each start plays differently, as Unity does; Host.Reset reseeds 0 for repeatable tests
+		static System.Random rng = new System.Random(Environment.TickCount);
 		internal static void Reseed(int seed) { rng = new System.Random(seed); }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
