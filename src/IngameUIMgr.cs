@@ -56,7 +56,7 @@ public class IngameUIMgr : SingletonMonoBehaviour<IngameUIMgr>
         {
             // A run saved in a break resumes no wave, so its wave and remaining kills are shown from the save.
             GameDataMgr.IngameEnemyInfo enemyInfo = GameDataMgr.ingameData.enemyInfo;
-            lbWave.text = (enemyInfo.waveCount + 1).ToString();
+            Weave(enemyInfo.waveCount + 1);
             SetRemainWaveInfo(enemyInfo.nextEnemyCount, enemyInfo.enemyCount);
         }
     }

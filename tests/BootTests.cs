@@ -1,6 +1,5 @@
 using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BootTests : TestBase
