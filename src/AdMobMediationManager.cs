@@ -32,6 +32,7 @@ public class AdMobMediationManager : MonoBehaviour
 	public bool IsPlayingSFX = false;
 
 	private string bannerId = string.Empty;
+	private bool isShowBanner = false;
 
 	private BannerView _SmallBannerView_Adx;
 	private BannerView _SmallBannerView;
@@ -153,15 +154,18 @@ public class AdMobMediationManager : MonoBehaviour
 		_SmallBannerView.OnAdLeavingApplication += HandleAdLeftApplication;
 
 		_SmallBannerView.LoadAd (CreateAdRequest ());
-		HideBanner ();
+		// A fallback banner loaded after the caller asked for the banner stays shown.
+		if (!isShowBanner) {
+			HideBanner ();
+		}
 		Debug.Log ("Request Small Banner.");
 	}
 
 	/// <summary>
-	/// Shows whichever banners exist. After a fallback the destroyed Adx view is still referenced
-	/// and receives Show as well.
+	/// Shows whichever banners exist. After a fallback only the plain view is left.
 	/// </summary>
 	public void ShowBanner() {
+		isShowBanner = true;
 		if (_SmallBannerView_Adx != null) {
 			_SmallBannerView_Adx.Show ();
 		}
@@ -174,6 +178,7 @@ public class AdMobMediationManager : MonoBehaviour
 	}
 
 	public void HideBanner() {
+		isShowBanner = false;
 		if (_SmallBannerView_Adx != null) {
 			_SmallBannerView_Adx.Hide ();
 		}
@@ -215,8 +220,10 @@ public class AdMobMediationManager : MonoBehaviour
 		isLoadedInterstitial = false;
 		isInterstitialLoading = true;
 
-		// Any previous instance is dropped without Destroy, and its handlers stay attached to it.
-		_Interstitial_Adx = null;
+		// Any previous instance is destroyed before the next is made.
+		if (_Interstitial_Adx != null) {
+			_Interstitial_Adx.Destroy ();
+		}
 		_Interstitial_Adx = new InterstitialAd(_strAdInterstitialUnitID_Adx);
 
 		//Called when an ad request has successfully loaded.
@@ -244,9 +251,12 @@ public class AdMobMediationManager : MonoBehaviour
 			_Interstitial_Adx.OnAdClosed += OnCloseInterstitialAdx;
 		}
 
-		// When no ad is ready, the close path runs at once, so the caller's closeCallback still
-		// fires after the 0.5 second delay and the game continues.
-		if (!isLoadedInterstitial || Application.internetReachability == NetworkReachability.NotReachable || _Interstitial_Adx == null || !_Interstitial_Adx.IsLoaded()) {
+		// After the Adx unit failed, the loaded plain unit is shown instead. When no ad is ready,
+		// the close path runs at once, so the caller's closeCallback still fires after the 0.5
+		// second delay and the game continues.
+		if (_Interstitial_Adx == null) {
+			ShowInterstitial (closeCallback);
+		} else if (!isLoadedInterstitial || Application.internetReachability == NetworkReachability.NotReachable || _Interstitial_Adx == null || !_Interstitial_Adx.IsLoaded()) {
 			OnCloseInterstitialAdx ();
 		} else {
 			_Interstitial_Adx.Show ();
@@ -298,7 +308,9 @@ public class AdMobMediationManager : MonoBehaviour
 		isLoadedInterstitial = false;
 		isInterstitialLoading = true;
 
-		_Interstitial = null;
+		if (_Interstitial != null) {
+			_Interstitial.Destroy ();
+		}
 		_Interstitial = new InterstitialAd(_strAdInterstitialUnitID);
 
 		//Called when an ad request has successfully loaded.
@@ -363,12 +375,12 @@ public class AdMobMediationManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Falls back to the plain banner. DestroyBanner also destroys the plain interstitial when one
-	/// exists.
+	/// Falls back to the plain banner. Only the failed Adx banner is destroyed and let go.
 	/// </summary>
 	public void HandleAdFailedToLoadAdx(object sender, AdFailedToLoadEventArgs args) {
 		if (_SmallBannerView_Adx != null) {
-			DestroyBanner ();
+			_SmallBannerView_Adx.Destroy ();
+			_SmallBannerView_Adx = null;
 		}
 		LoadBanner ();
 

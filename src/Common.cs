@@ -182,6 +182,10 @@ public class Common : MonoBehaviour
 
         if (null != pObject)
         {
+            if (isPool)
+            {
+                _objectPool[filePath] = pObject;
+            }
             return pObject;
         }
         return pObject;
@@ -385,8 +389,8 @@ public class Common : MonoBehaviour
         }
         else
         {
-            // Unmatched languages map to "es" here, while GetDeviceLang maps them to English.
-            langcode = "es";
+            // Unmatched languages map to "us", as GetDeviceLang maps them to English.
+            langcode = "us";
         }
 
         Debug.Log(">>>>>>>>>>>>>>>>>>>>>>>>>>> GetDeviceLangByAds : " + langcode);

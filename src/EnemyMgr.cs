@@ -60,7 +60,9 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 				GameDataMgr.IngameEnemyInfo.EnemyInfo e = enemyInfo.enemyInfos[i];
                 NpcCharacter enemy = EnemyMgr.CreateEnemy(e.id, e.level, e.tag, e.position.GetVecter3);
 				enemy.transform.eulerAngles = e.rotation.GetVecter3;
+				enemy.Health = e.health;
 				enemy.DeadCallback = enemy.GetComponent<EnemyDeadDestroy>().EnemyDead;
+				fieldEnemyCount++;
 			}
 			nextEnemyCount = enemyInfo.nextEnemyCount;
 			enemyCount = enemyInfo.enemyCount;

@@ -61,13 +61,10 @@ public class EnemyPointMgr : MonoBehaviour
 			ray.direction = dir;
 			Physics.Raycast(ray, out hit);
 
-			if (hit.collider == null)
-				continue;
-
-			if ((hit.point - playerTransform.position).magnitude >= 30.0f)
+			if (hit.collider != null && (hit.point - playerTransform.position).magnitude >= 30.0f)
 			{
-				// A ray that hit nothing skips the counter, so this loop only ends once some ray
-				// hits a collider 30 or more units away or ten rays have hit closer ones.
+				// The loop ends once some ray hits a collider 30 or more units away, or after eleven
+				// rays that hit nothing or hit closer ones.
 				// Common.RespawnDistance is used here, not the hit distance; the int overload of
 				// Random.Range gives -5 to 4.
 				res = playerTransform.position + (dir * (Common.RespawnDistance + Random.Range(-5, 5)));

@@ -508,8 +508,8 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 					if (bSave)
 					{
 						// Only player data goes to the cloud. The played time passed is the
-						// current time of day, not real play time.
-						SaveGame (game, CustomMathf.SerializeToByte(playerData), System.DateTime.Now.TimeOfDay);
+						// save's UTC time, so the longest-playtime resolution keeps the newest save.
+						SaveGame (game, CustomMathf.SerializeToByte(playerData), new TimeSpan(System.DateTime.UtcNow.Ticks));
 					}
 					else
 					{

@@ -149,6 +149,7 @@ public class IngameResult : MonoBehaviour
 
 	public void ClickLobby()
 	{
+		if (isClickLobby) return;
 		isClickLobby = true;
 		GameDataMgr.playerData.gold += gold;
 

@@ -90,6 +90,10 @@ public class ItemShop : LobbyMono
     /// position.
     /// </summary>
     private Vector3 canCancelEquipAlarmItemToPosition;
+    /// <summary>
+    /// The running equip or cancel alarm, stopped when the next one starts.
+    /// </summary>
+    private IEnumerator equipAlarmRoutine;
 
     /// <summary>
     /// Built up every frame in Update and reset to identity on a tab switch.
@@ -694,9 +698,9 @@ public class ItemShop : LobbyMono
             }
             currentTapSelectionCheck[3] = null;
 
-            StopCoroutine(CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
-            StopCoroutine(EquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
-            StartCoroutine(EquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
+            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
+            equipAlarmRoutine = EquipAlarmItemObject(selectionItem.transform.localPosition, "item");
+            StartCoroutine(equipAlarmRoutine);
         }
         else if (selectionInfo.itemType == ShopModel.Skill)
         {
@@ -722,9 +726,9 @@ public class ItemShop : LobbyMono
 
             currentTapSelectionCheck[4] = null;
             
-            StopCoroutine(CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
-            StopCoroutine(EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
-            StartCoroutine(EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
+            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
+            equipAlarmRoutine = EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill");
+            StartCoroutine(equipAlarmRoutine);
         }
 
 
@@ -829,9 +833,9 @@ public class ItemShop : LobbyMono
 
             SetEquipAlarmItemObject(selectionItem.transform.localPosition, TableMgr.GetItemInfo(EItemType.Shop, currentTapSelectionCheck[3].value).modelName, "item", true);
 
-            StopCoroutine(CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
-            StopCoroutine(EquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
-            StartCoroutine(CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
+            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
+            equipAlarmRoutine = CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item");
+            StartCoroutine(equipAlarmRoutine);
         }
         else if (currentList == 4)
         {
@@ -848,9 +852,9 @@ public class ItemShop : LobbyMono
 
             SetEquipAlarmItemObject(selectionSkill.transform.localPosition, TableMgr.GetSkillInfo(currentTapSelectionCheck[4].value).modelName, "skill", true);
 
-            StopCoroutine(CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
-            StopCoroutine(EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
-            StartCoroutine(CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
+            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
+            equipAlarmRoutine = CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill");
+            StartCoroutine(equipAlarmRoutine);
         }
 
         NGUITools.PlaySound(ResourceMgr.GetSound("Ui_cancel"));

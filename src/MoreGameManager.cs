@@ -168,9 +168,11 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				// texture makes a new texture on each read, so it is read once.
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					mainBGTexture = imageDownloadWWW.texture;
+					mainBGTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();
@@ -197,9 +199,10 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					gotItTexture = imageDownloadWWW.texture;
+					gotItTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();
@@ -226,9 +229,10 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					itemBackBGTexture = imageDownloadWWW.texture;
+					itemBackBGTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();
@@ -255,9 +259,10 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					moreBGTexture = imageDownloadWWW.texture;
+					moreBGTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();
@@ -284,9 +289,10 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					startBGTexture = imageDownloadWWW.texture;
+					startBGTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();
@@ -313,9 +319,10 @@ public class MoreGameManager : MonoBehaviour
 				
 				WWW imageDownloadWWW = new WWW (url);			
 				yield return imageDownloadWWW;			
-				if (string.IsNullOrEmpty(imageDownloadWWW.error) && imageDownloadWWW.texture != null)
+				Texture2D texture = string.IsNullOrEmpty(imageDownloadWWW.error) ? imageDownloadWWW.texture : null;
+				if (texture != null)
 				{
-					closeBGTexture = imageDownloadWWW.texture;
+					closeBGTexture = texture;
 					FMUtil.WriteFile( imageDownloadWWW.bytes, diskFullPath );
 				}	
 				imageDownloadWWW.Dispose();

@@ -257,10 +257,11 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
     {
         playTime = Time.time - startTime;
 
-        // At most one level is gained per frame. Leftover experience carries over: need 10 with 25
-        // held leaves 15 at the next level, which is checked next frame. A dead player keeps
-        // gaining experience without leveling.
-        if (ExpPercent >= 1.0f)
+        // At most one level is gained per frame, and none while a level's selection is pending.
+        // Leftover experience carries over: need 10 with 25 held leaves 15 at the next level,
+        // which is checked once that selection is picked. A dead player keeps gaining experience
+        // without leveling.
+        if (ExpPercent >= 1.0f && !isPause)
         {
             if (!playerCharacter.isDead)
             {
@@ -294,9 +295,9 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
         if (true == isSelectShow)
         {
             List<string> listId = new List<string>();
-            for (int i = 0; i < caseAbilitys.Length; ++i)
+            for (int i = 0; i < listShowCase.Count; ++i)
             {
-                listId.Add(caseAbilitys[i].id);
+                listId.Add(listShowCase[i]);
             }
             GameDataMgr.ingameData.abilitySelectionList = listId;
         }

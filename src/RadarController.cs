@@ -38,6 +38,7 @@ public class RadarController : MonoBehaviour
     /// </summary>
     public void Initalize(float moveModValue)
     {
+        this.moveModValue = moveModValue;
         Texture texture = Common.ResourceLoad("Texture/" + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "_Radar", FileType.psd, true) as Texture;
         mapTexture.GetComponent<UITexture>().mainTexture = texture;
 

@@ -79,10 +79,11 @@ public class ReviewPopup : LobbyMono
             _instance.goPopup.SetActive(true);
 
             NGUITools.SetActive(_instance.goChoose, true);
-            _instance.btChooseAccept.onClick.Add(new EventDelegate(cbAccept));
-            _instance.btChooseCancel.onClick.Add(new EventDelegate(cbCancel));
+            EventDelegate.Set(_instance.btChooseAccept.onClick, new EventDelegate(cbAccept));
+            EventDelegate.Set(_instance.btChooseCancel.onClick, new EventDelegate(cbCancel));
 
-            // Pushed once per opening, even if another Set call arrives while it is shown.
+            // Pushed once per opening, even if another Set call arrives while it is shown; that call's
+            // callbacks replace the earlier ones.
             if (false == _instance.isShow)
             {
                 if (null != _instance.lobbyMain)
@@ -106,7 +107,7 @@ public class ReviewPopup : LobbyMono
             _instance.goPopup.SetActive(true);
 
             NGUITools.SetActive(_instance.goAccept, true);
-            _instance.btAccept.onClick.Add(new EventDelegate(cbAccept));
+            EventDelegate.Set(_instance.btAccept.onClick, new EventDelegate(cbAccept));
 
             if (false == _instance.isShow)
             {

@@ -90,7 +90,7 @@ public abstract class Squirt : Ranged
                 BulletController bc = bulletobj.GetComponent<BulletController>();
                 
                 bc.speed = bulletSpeed;
-                bc.dist = dist;
+                bc.dist = Mathf.Min(dist, hitDist);
 
                 SingleHitCollider sHitCollider = bulletobj.GetComponent<SingleHitCollider>();
                 sHitCollider.SetHitProperty(0, 999, hitTags);

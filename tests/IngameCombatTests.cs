@@ -191,6 +191,16 @@ public class IngameCombatTests : TestBase
 	}
 
 	[Fact]
+	public void SpawnPoint_NothingForTheRaysToHit_IsTheScenesEnemyRespawn()
+	{
+		StartRun(new StageInfo());
+		foreach (BoxCollider wall in UnityEngine.Object.FindObjectsOfType<BoxCollider>()) if (wall.name == "Wall") wall.enabled = false;
+		System.Threading.Tasks.Task<Vector3> point = System.Threading.Tasks.Task.Run(() => EnemyPointMgr.GetRandomPoint());
+		Assert.True(point.Wait(5000));
+		Assert.Equal(new Vector3(0f, 0f, 25f), point.Result);
+	}
+
+	[Fact]
 	public void Drops_DrawnFromTheEnemysRowWeightsAgainstNothingAtHundred()
 	{
 		StartRun(new StageInfo());

@@ -120,6 +120,20 @@ public class IngameJobsTests : TestBase
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Abilities.isPause);
 		Assert.False(JoystickController.Instance.isPause);
+
+		// one kill worth two levels: the second level waits for the first pick, each pick raises the card picked
+		Abilities.LevelExp[1] = Abilities.currecntExp + 2;
+		Abilities.LevelExp[2] = 2;
+		Enemies.Find(n => !n.isDead).Hit(999, HitType.Normal, false);
+		offer = Offer();
+		Assert.Equal("3", IngameUIMgr.Instance.lbLevel.text);
+		pick = offer[1];
+		level = Level(pick.id);
+		Pick(pick);
+		Assert.Equal(level + 1, Level(pick.id));
+		Offer();
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("4", IngameUIMgr.Instance.lbLevel.text);
 		NoErrors();
 	}
 

@@ -193,11 +193,14 @@ public class SaveJobsTests : TestBase
 		Assert.False(Shown("PlayerAbilityMgr/ContinueGameCount"));
 		Assert.InRange(hud.skillButton.currentTiem, cooldown - 0.5f, cooldown);
 
-		// the spawn budgets came back: a kill fills each kind up to its total from the saved count
+		// the spawn budgets came back, and the restored enemies count on the field: with more than 10 there, a kill
+		// respawns only its own kind, while its saved count is under its total
 		int alive = Enemies.Count;
+		string kind = Enemies.First(e => !e.isDead).id;
 		Kill(1);
 		StageInfo.WaveInfo wave = SingletonMonoBehaviour<EnemyMgr>.Instance.stageInfo.waveInfos[saved.enemyInfo.waveCount];
-		Assert.Equal(alive - 1 + wave.enemyInfos.Sum(e => e.totalCount - saved.enemyInfo.enemyCounts[e.enemyId]), Enemies.Count);
+		Assert.True(alive > 10 && saved.enemyInfo.enemyCounts[kind] < wave.enemyInfos.Find(e => e.enemyId == kind).totalCount);
+		Assert.Equal(alive, Enemies.Count);
 
 		// saved in the break after the wave: its number and remaining kills show again from the start
 		for (int i = 0; i < 40 && !hud.congWaveUpObject.activeSelf; i++) { Kill(1); Host.Frame(); }
@@ -220,9 +223,13 @@ public class SaveJobsTests : TestBase
 		OpenLobby();
 		Tap("Menu/Start");
 		Run(5f);
+		// two abilities left to draw from: the third card stays hidden
+		Dictionary<string, int> pool = (Dictionary<string, int>)typeof(PlayerAbilityMgr).GetField("abilityRandomList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Ability);
+		foreach (string id in pool.Keys.Skip(2).ToList()) pool.Remove(id);
 		LevelUp();
 		Run(4.5f);
 		string[] offer = Ability.caseAbilitys.Select(c => c.id).ToArray();
+		Assert.Null(offer[2]);
 		Application.Quit();
 
 		Restart();
@@ -231,6 +238,7 @@ public class SaveJobsTests : TestBase
 		Run(5f);
 		Assert.False(Shown("PlayerAbilityMgr/ContinueGameCount"));
 		Assert.Equal(offer, Ability.caseAbilitys.Select(c => c.id).ToArray());
+		Assert.False(Ability.caseAbilitys[2].gameObject.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Tap("PlayerAbilityMgr/Case2");
 		Run(2f);

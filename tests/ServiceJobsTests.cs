@@ -59,19 +59,28 @@ public class ServiceJobsTests : TestBase
 	[Fact]
 	public void Ads_FailedAdxUnitsFallBackToPlainUnits()
 	{
-		AdBase.FailingUnits.AddRange(new[] { AdxBanner, AdxInterstitial });
+		AdBase.FailingUnits.Add(AdxInterstitial);
+		AdBase.SilentUnits.Add(AdxBanner);
 		AdMobMediationManager ads = AdMobMediationManager.Instance;
 		ads.Initialize();
-		BannerView plain = Get<BannerView>(ads, "_SmallBannerView");
-		Assert.True(Get<BannerView>(ads, "_SmallBannerView_Adx").IsDestroyed);
-		Assert.True(plain.IsLoaded() && !plain.IsShown);
-		ads.ShowBanner();
-		Assert.True(plain.IsShown);
-
 		Assert.Null(ads._Interstitial_Adx);
 		Assert.True(ads.isLoadedInterstitial && ads._Interstitial.IsLoaded());
+
+		// the Adx banner fails late, after the banner was asked for: the plain one shows, the plain interstitial stays
+		ads.ShowBanner();
+		BannerView adx = Get<BannerView>(ads, "_SmallBannerView_Adx");
+		ads.HandleAdFailedToLoadAdx(adx, new AdFailedToLoadEventArgs { Message = "No fill" });
+		Assert.True(adx.IsDestroyed);
+		Assert.Null(Get<BannerView>(ads, "_SmallBannerView_Adx"));
+		BannerView plain = Get<BannerView>(ads, "_SmallBannerView");
+		Assert.True(plain.IsLoaded() && plain.IsShown);
+		ads.HideBanner();
+		Assert.False(plain.IsShown);
+
+		// the Adx show shows the plain unit that stood in
+		Assert.True(ads.isLoadedInterstitial && ads._Interstitial.IsLoaded());
 		int closed = 0;
-		ads.ShowInterstitial(() => closed++);
+		ads.ShowInterstitialAdx(() => closed++);
 		Assert.False(ads._Interstitial.IsLoaded());
 		Run(0.6f);
 		Assert.Equal(1, closed);
@@ -176,7 +185,7 @@ public class ServiceJobsTests : TestBase
 	public void Common_LocaleBranchesMapToLanguageAndAdCountry()
 	{
 		string[] cases = { "ko_KR:Korean:kr", "zh_CN:Chinese_Simplified:cn", "zh_TW:Chinese_Traditional:tw", "in_ID:Indonesian:id",
-			"hi_IN:Hindi:in", "vi_VN:Vietnamese:vn", "xx_YY:English:es" };
+			"hi_IN:Hindi:in", "vi_VN:Vietnamese:vn", "xx_YY:English:us" };
 		foreach (string c in cases)
 		{
 			string[] p = c.Split(':');
