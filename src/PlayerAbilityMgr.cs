@@ -250,7 +250,8 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
             SingletonMonoBehaviour<EnemyMgr>.Instance.GameStart();
         }
 
-        isPause = false;
+        // A reopened selection keeps the pause until it is picked.
+        isPause = isSelectShow;
     }
 
     void Update()

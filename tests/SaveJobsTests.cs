@@ -230,6 +230,9 @@ public class SaveJobsTests : TestBase
 		Run(4.5f);
 		string[] offer = Ability.caseAbilitys.Select(c => c.id).ToArray();
 		Assert.Null(offer[2]);
+		// the experience for level 3 comes while the pick is open; that level waits for the pick
+		NpcCharacter victim = Enemies.First(e => !e.isDead);
+		for (int i = 0; i < 20; i++) PlayerAbilityMgr.EnemyDead(victim);
 		Application.Quit();
 
 		Restart();
@@ -240,10 +243,14 @@ public class SaveJobsTests : TestBase
 		Assert.Equal(offer, Ability.caseAbilitys.Select(c => c.id).ToArray());
 		Assert.False(Ability.caseAbilitys[2].gameObject.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("2", IngameUIMgr.Instance.lbLevel.text);
 		Tap("PlayerAbilityMgr/Case2");
 		Run(2f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(1, Ability.GetLevel(TableMgr.GetAbilityInfo(offer[1]).code));
+		Run(4.5f);
+		Assert.Equal("3", IngameUIMgr.Instance.lbLevel.text);
+		Assert.Equal(0f, Time.timeScale);
 		NoErrors();
 	}
 
