@@ -68,7 +68,8 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 			enemyCount = enemyInfo.enemyCount;
 			waveCount = enemyInfo.waveCount;
 			waitingTime = enemyInfo.waitingTime;
-			dicEnemyCount = enemyInfo.enemyCounts;
+			// Saved before the first wave began, the counts are empty and the first wave starts fresh.
+			dicEnemyCount = enemyInfo.enemyCounts.Count > 0 ? enemyInfo.enemyCounts : null;
 
 			IngameUIMgr.EnemyKill(enemyCount);
 			SingletonMonoBehaviour<EnemyMgr>.Instance.isIngameStart = true;

@@ -353,8 +353,8 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 			stageID = 3;
 		}
 
-		// Set even when no in-game data was stored, so a continue starts from a fresh IngameData.
-		isContinueState = true;
+		// Set only when in-game data was stored; a slot saved without a live run starts a new one.
+		isContinueState = strData != string.Empty;
 	}
 
 	public static void CancelIngameData()

@@ -163,8 +163,12 @@ public class IngameResult : MonoBehaviour
         {
             string callData = PlayerPrefs.GetString("UserSaveIngameData", string.Empty);
             GameDataMgr.IngameData ingameData = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(callData);
-            ingameData.playerInfo.gold = 0;
-            PlayerPrefs.SetString("UserSaveIngameData", CustomMathf.SerializeToString(ingameData));
+            // A slot saved without a live run holds no round to zero.
+            if (ingameData != null)
+            {
+                ingameData.playerInfo.gold = 0;
+                PlayerPrefs.SetString("UserSaveIngameData", CustomMathf.SerializeToString(ingameData));
+            }
         }
 	}
 

@@ -255,6 +255,51 @@ public class SaveJobsTests : TestBase
 	}
 
 	[Fact]
+	public void Continue_SavedBeforeTheFirstWave_StartsTheFirstWave()
+	{
+		OpenLobby();
+		Tap("Menu/Start");
+		Run(1f);
+		Application.Quit();
+
+		Restart();
+		OpenLobby();
+		Tap("Continue/Continue");
+		Run(4f);
+		Assert.Equal(7, Enemies.Count);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ManualSlot_SavedWhileDead_LoadsANewRunThatEndsInTheLobby()
+	{
+		OpenLobby();
+		Tap("Menu/Start");
+		Run(5f);
+		Hero.Hit(9999, HitType.Normal, false);
+		Tap("IngameUIMgr/ClickOption");
+		Tap("IngameOption/ClickUserSaveButton");
+		Assert.Equal("", PlayerPrefs.GetString("UserSaveIngameData"));
+		Tap("IngameOption/ClickExit");
+		Run(1f);
+		Tap("IngameResult/ClickLobby");
+		Run(2f);
+
+		Tap("Menu/LoadGame");
+		Run(5f);
+		Assert.False(GameDataMgr.isContinueState);
+		Assert.Equal(Hero.MaxHealth, Hero.Health);
+		Assert.Equal(7, Enemies.Count);
+		Tap("IngameUIMgr/ClickOption");
+		Tap("IngameOption/ClickExit");
+		Run(1f);
+		Tap("IngameResult/ClickLobby");
+		Run(2f);
+		Assert.NotEqual(GameDataMgr.Scene.Ingame, GameDataMgr.currentLoadLevel);
+		NoErrors();
+	}
+
+	[Fact]
 	public void Save_OnLogoScene_WritesNothing()
 	{
 		Host.LoadScene(0);
