@@ -256,7 +256,7 @@ public class AdMobMediationManager : MonoBehaviour
 		// second delay and the game continues.
 		if (_Interstitial_Adx == null) {
 			ShowInterstitial (closeCallback);
-		} else if (!isLoadedInterstitial || Application.internetReachability == NetworkReachability.NotReachable || _Interstitial_Adx == null || !_Interstitial_Adx.IsLoaded()) {
+		} else if (!isLoadedInterstitial || Application.internetReachability == NetworkReachability.NotReachable || !_Interstitial_Adx.IsLoaded()) {
 			OnCloseInterstitialAdx ();
 		} else {
 			_Interstitial_Adx.Show ();

@@ -698,9 +698,7 @@ public class ItemShop : LobbyMono
             }
             currentTapSelectionCheck[3] = null;
 
-            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
-            equipAlarmRoutine = EquipAlarmItemObject(selectionItem.transform.localPosition, "item");
-            StartCoroutine(equipAlarmRoutine);
+            StartEquipAlarm(EquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
         }
         else if (selectionInfo.itemType == ShopModel.Skill)
         {
@@ -726,9 +724,7 @@ public class ItemShop : LobbyMono
 
             currentTapSelectionCheck[4] = null;
             
-            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
-            equipAlarmRoutine = EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill");
-            StartCoroutine(equipAlarmRoutine);
+            StartEquipAlarm(EquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
         }
 
 
@@ -833,9 +829,7 @@ public class ItemShop : LobbyMono
 
             SetEquipAlarmItemObject(selectionItem.transform.localPosition, TableMgr.GetItemInfo(EItemType.Shop, currentTapSelectionCheck[3].value).modelName, "item", true);
 
-            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
-            equipAlarmRoutine = CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item");
-            StartCoroutine(equipAlarmRoutine);
+            StartEquipAlarm(CancelEquipAlarmItemObject(selectionItem.transform.localPosition, "item"));
         }
         else if (currentList == 4)
         {
@@ -852,9 +846,7 @@ public class ItemShop : LobbyMono
 
             SetEquipAlarmItemObject(selectionSkill.transform.localPosition, TableMgr.GetSkillInfo(currentTapSelectionCheck[4].value).modelName, "skill", true);
 
-            if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
-            equipAlarmRoutine = CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill");
-            StartCoroutine(equipAlarmRoutine);
+            StartEquipAlarm(CancelEquipAlarmItemObject(selectionSkill.transform.localPosition, "skill"));
         }
 
         NGUITools.PlaySound(ResourceMgr.GetSound("Ui_cancel"));
@@ -1192,6 +1184,16 @@ public class ItemShop : LobbyMono
 
         // The slide starts from wherever the alarm was just placed.
         equipAlarmItemObject.transform.GetComponent<TweenPosition>().from = equipAlarmItemObject.transform.localPosition;
+    }
+
+    /// <summary>
+    /// Stops the running equip or cancel alarm, then starts the given one.
+    /// </summary>
+    void StartEquipAlarm(IEnumerator alarm)
+    {
+        if (equipAlarmRoutine != null) StopCoroutine(equipAlarmRoutine);
+        equipAlarmRoutine = alarm;
+        StartCoroutine(alarm);
     }
 
     IEnumerator EquipAlarmItemObject(Vector3 toPosition, string type)

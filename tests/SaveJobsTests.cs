@@ -16,6 +16,8 @@ public class SaveJobsTests : TestBase
 	static PlayerCharacter Hero { get { return SingletonMonoBehaviour<PlayerMgr>.Instance.playerCharacter; } }
 	static PlayerAbilityMgr Ability { get { return SingletonMonoBehaviour<PlayerAbilityMgr>.Instance; } }
 	static List<NpcCharacter> Enemies { get { return SingletonMonoBehaviour<EnemyMgr>.Instance.GetEnemyList(); } }
+	// the abilities a level-up's picks are drawn from
+	static Dictionary<string, int> Pool { get { return (Dictionary<string, int>)typeof(PlayerAbilityMgr).GetField("abilityRandomList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Ability); } }
 
 	// the app killed and started again: the same data folder, nothing else kept
 	void Restart()
@@ -181,7 +183,7 @@ public class SaveJobsTests : TestBase
 		Assert.Equal(2, Ability.currentLevel);
 		Assert.Equal(5, Ability.GetLevel(TableMgr.GetAbilityInfo(picked).code));
 		// and kept out of the pool the picks are drawn from
-		Assert.DoesNotContain(picked, ((Dictionary<string, int>)typeof(PlayerAbilityMgr).GetField("abilityRandomList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Ability)).Keys);
+		Assert.DoesNotContain(picked, Pool.Keys);
 		Assert.Equal(exp, Ability.currecntExp);
 		Assert.Equal(health, Hero.Health);
 		Assert.Equal(playTime, Ability.playTime, 2);
@@ -224,8 +226,7 @@ public class SaveJobsTests : TestBase
 		Tap("Menu/Start");
 		Run(5f);
 		// two abilities left to draw from: the third card stays hidden
-		Dictionary<string, int> pool = (Dictionary<string, int>)typeof(PlayerAbilityMgr).GetField("abilityRandomList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Ability);
-		foreach (string id in pool.Keys.Skip(2).ToList()) pool.Remove(id);
+		foreach (string id in Pool.Keys.Skip(2).ToList()) Pool.Remove(id);
 		LevelUp();
 		Run(4.5f);
 		string[] offer = Ability.caseAbilitys.Select(c => c.id).ToArray();
