@@ -380,31 +380,31 @@ public class ItemShop : LobbyMono
     }
 
     #region 다른 UI 객체들에 마우스 클릭을 사용하지 않기 위한 작업
-    void ShopActive(bool b)
+    void ShopActive(bool isActive)
     {
         // Only when closing an open shop: the reset position for the equipped card is worked out,
         // then the camera is put back where it was. This avoids a jump during the slide;
         // ShowMoveFinish applies the reset position.
-        if (b == false && isShopShow == true)
+        if (isActive == false && isShopShow == true)
         {
-            int i = 0;
+            int index = 0;
             if (currentList < 3)
             {
                 ShopItem shopItem = equipItems[currentList];
                 if (shopItem != null)
                 {
                     shopItem.toggle.value = true;
-                    i = shopItem.index;
+                    index = shopItem.index;
                 }
             }
             Vector3 beforePosition = tfDragCamera.localPosition;
-            itemCameraResetPos = SetItemCameraPosition(i);
+            itemCameraResetPos = SetItemCameraPosition(index);
             tfDragCamera.localPosition = beforePosition;
         }
 
         for (int i = 0; i < listColliders.Count; i++)
         {
-            listColliders[i].enabled = b;
+            listColliders[i].enabled = isActive;
         }
     }
 
@@ -551,32 +551,32 @@ public class ItemShop : LobbyMono
     public void ClickListTap(UIToggle toggle)
     {
         if (toggle.value == false) return;
-        int i = 0;
+        int listIndex = 0;
 
         // The tab is told apart by its GameObject name. Any name other than these four maps to the
         // skill tab.
         if (toggle.name == "Gun")
         {
-            i = 0;
+            listIndex = 0;
         }
         else if (toggle.name == "Character")
         {
-            i = 1;
+            listIndex = 1;
         }
         else if (toggle.name == "Pet")
         {
-            i = 2;
+            listIndex = 2;
         }
         else if (toggle.name == "Item")
         {
-            i = 3;
+            listIndex = 3;
         }
         else
         {
-            i = 4;
+            listIndex = 4;
         }
 
-        if (currentList == i) return;
+        if (currentList == listIndex) return;
 
         SpringPosition springPosition = tfDragCamera.GetComponent<SpringPosition>();
         // A running SpringPosition is removed so it cannot pull the camera away from the position
@@ -588,7 +588,7 @@ public class ItemShop : LobbyMono
         // Previewed models start from no rotation in the new tab.
         objectRotationOffset = Quaternion.identity;
         NGUITools.SetActive(tfLists[currentList].gameObject, false);
-        currentList = i;
+        currentList = listIndex;
         NGUITools.SetActive(tfLists[currentList].gameObject, true);
         int index = 0;
         if (currentList < 3)
@@ -1166,8 +1166,7 @@ public class ItemShop : LobbyMono
 
             if (model != null)
             {
-                MeshRenderer[] mrs = model.GetComponentsInChildren<MeshRenderer>();
-                foreach (MeshRenderer mr in mrs)
+                foreach (MeshRenderer mr in model.GetComponentsInChildren<MeshRenderer>())
                 {
                     mr.material.shader = Shader.Find("CubeZWar/CubeZ ShopModel");
                 }
@@ -1236,9 +1235,8 @@ public class ItemShop : LobbyMono
 
         equipAlarmItemObject.transform.GetComponent<TweenPosition>().enabled = true;
         float correctionValueY = buttomAnchor.localPosition.y * -1f - this.gameObject.transform.localPosition.y;
-        float y = toPosition.y + correctionValueY;
         // Cancel plays equip in reverse: from the slot back to the card, growing from zero scale.
-        equipAlarmItemObject.transform.GetComponent<TweenPosition>().from = new Vector3(toPosition.x - correctionValue, y, 0f);
+        equipAlarmItemObject.transform.GetComponent<TweenPosition>().from = new Vector3(toPosition.x - correctionValue, toPosition.y + correctionValueY, 0f);
         
         equipAlarmItemObject.transform.GetComponent<TweenPosition>().to = canCancelEquipAlarmItemToPosition;
 
