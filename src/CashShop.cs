@@ -21,17 +21,13 @@ public class CashShop : LobbyMono
     {
         // Tables are loaded before any lookup; both lists are built once here, and SetShop only
         // switches which one is visible.
-        TableMgr instance = SingletonMonoBehaviour<TableMgr>.Instance;
-        instance.LoadTable();
+        SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
         GoodsType type = GoodsType.Gold;
         string[] cashInfos = TableMgr.GetCashInfos(type);
-        Transform tfContainer = this.tfGoldList;
-        string[] str = cashInfos;
-        for (int index = 0; index < str.Length; ++index)
+        for (int index = 0; index < cashInfos.Length; ++index)
         {
-            string id = str[index];
-            CashInfo cashInfo = TableMgr.GetCashInfo(type, id);
-            this.SetItem(type, cashInfo, tfContainer, "ClickGoldItem");
+            CashInfo cashInfo = TableMgr.GetCashInfo(type, cashInfos[index]);
+            this.SetItem(type, cashInfo, this.tfGoldList, "ClickGoldItem");
         }
         // UITable lays out only the children present when Reposition runs, so it is called after
         // all items are added.
@@ -39,13 +35,10 @@ public class CashShop : LobbyMono
 
         type = GoodsType.Crystal;
         cashInfos = TableMgr.GetCashInfos(type);
-        tfContainer = this.tfCrystalList;
-        str = cashInfos;
-        for (int index = 0; index < str.Length; ++index)
+        for (int index = 0; index < cashInfos.Length; ++index)
         {
-            string id = str[index];
-            CashInfo cashInfo = TableMgr.GetCashInfo(type, id);
-            this.SetItem(type, cashInfo, tfContainer, "ClickCrystalItem");
+            CashInfo cashInfo = TableMgr.GetCashInfo(type, cashInfos[index]);
+            this.SetItem(type, cashInfo, this.tfCrystalList, "ClickCrystalItem");
         }
         this.tfCrystalList.GetComponent<UITable>().Reposition();
     }
@@ -54,7 +47,7 @@ public class CashShop : LobbyMono
     {
         if (GameDataMgr.optionData != null)
         {
-            if (GameDataMgr.optionData.languageCode == 0)
+            if (GameDataMgr.optionData.languageCode == (int)LanguageType.Korean)
             {
                 purchaseInfoObj.SetActive(true);
             }
@@ -75,13 +68,13 @@ public class CashShop : LobbyMono
 
         // NGUI resolves the handler by method name on this component, so the name passed in must
         // match ClickGoldItem or ClickCrystalItem exactly.
-        EventDelegate ed = new EventDelegate(this, callback);
-        EventDelegate.Parameter p = new EventDelegate.Parameter();
+        EventDelegate clickCallback = new EventDelegate(this, callback);
+        EventDelegate.Parameter parameter = new EventDelegate.Parameter();
         // The clicked item is passed as the handler's single CashItem argument.
-        p.obj = cashItem;
-        p.expectedType = typeof(CashItem);
-        ed.parameters[0] = p;
-        EventDelegate.Add(cashItem.button.onClick, ed);
+        parameter.obj = cashItem;
+        parameter.expectedType = typeof(CashItem);
+        clickCallback.parameters[0] = parameter;
+        EventDelegate.Add(cashItem.button.onClick, clickCallback);
     }
 
     private void CashBuyResult(bool isBuy, string strResult)
