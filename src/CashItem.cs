@@ -11,13 +11,13 @@ public class CashItem : MonoBehaviour
 
         }
 
-        public PriceInfo(string str, string strCurrency)
+        public PriceInfo(string price, string currencyCode)
         {
             // The localized store price is split into the non-digit, non-punctuation run and the
             // run of digits and separators.
-            this.strCurrency = System.Text.RegularExpressions.Regex.Match(str, "[^\\p{P}\\d]+").Value;
-            strPrice = System.Text.RegularExpressions.Regex.Match(str, "[\\p{P}\\d]+").Value;
-            this.strCurrencyCode = strCurrency;
+            this.strCurrency = System.Text.RegularExpressions.Regex.Match(price, "[^\\p{P}\\d]+").Value;
+            strPrice = System.Text.RegularExpressions.Regex.Match(price, "[\\p{P}\\d]+").Value;
+            this.strCurrencyCode = currencyCode;
         }
 
         public string strCurrency { get; private set; }
