@@ -60,9 +60,8 @@ public class UIInventorySlot : MonoBehaviour, IPointerUpHandler, IPointerDownHan
 		
 		if(draggingIcon.activeSelf)
 		{
-			RectTransform rect = draggingIcon.GetComponent<RectTransform>();
 			// Offsets the icon 80 pixels above the finger so it stays visible.
-			rect.position = data.position + new Vector2(0, 80);
+			draggingIcon.GetComponent<RectTransform>().position = data.position + new Vector2(0, 80);
 		}
 	}
 
