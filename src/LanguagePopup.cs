@@ -38,11 +38,11 @@ public class LanguagePopup : LobbyMono
 		LanguageButton btn = CustomMathf.Instantiate<LanguageButton> (languageButton, tfList);
 		btn.lbLanguage.text = name;
 		btn.languageCode = code;
-		EventDelegate del = new EventDelegate (targetMono, callbackFuntion);
+		EventDelegate clickCallback = new EventDelegate (targetMono, callbackFuntion);
 		// Passes the pressed button itself as the callback's first argument, so the target method
 		// must take one LanguageButton.
-		del.parameters [0] = new EventDelegate.Parameter { obj = btn, expectedType = typeof(LanguageButton) };
-		EventDelegate.Add (btn.button.onClick, del);
+		clickCallback.parameters [0] = new EventDelegate.Parameter { obj = btn, expectedType = typeof(LanguageButton) };
+		EventDelegate.Add (btn.button.onClick, clickCallback);
 		btn.toggle.value = isCheck;
 	}
 
