@@ -36,12 +36,12 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 		{
 			// Grows by 20 seconds for each count, capped at 360; for example, 5 counts give 100
 			// seconds and 30 counts give 360.
-			double loadingTime = playerData.indemnificationCount * IndemnificationIntervalTime;
-			if (loadingTime > IndemnificationMaxTime)
+			double waitTime = playerData.indemnificationCount * IndemnificationIntervalTime;
+			if (waitTime > IndemnificationMaxTime)
 			{
-				loadingTime = IndemnificationMaxTime;
+				waitTime = IndemnificationMaxTime;
 			}
-			return loadingTime;
+			return waitTime;
 		}
 	}
 
@@ -50,12 +50,12 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 		get
 		{
 			// One step lower than the in-game value; a count of 0 gives -20.
-			double loadingTime = (playerData.indemnificationCount - 1) * IndemnificationIntervalTime;
-			if (loadingTime > IndemnificationMaxTime)
+			double waitTime = (playerData.indemnificationCount - 1) * IndemnificationIntervalTime;
+			if (waitTime > IndemnificationMaxTime)
 			{
-				loadingTime = IndemnificationMaxTime;
+				waitTime = IndemnificationMaxTime;
 			}
-			return loadingTime;
+			return waitTime;
 		}
 	}
 	#endregion
