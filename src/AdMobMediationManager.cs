@@ -708,9 +708,6 @@ public class AdMobMediationManager : MonoBehaviour
 	}
 	
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args) {
-		string type = args.Type;
-		double amount = args.Amount;
-
 		if (resultCallback != null) {
 			Debug.Log (">>>>>>>>>>>>>>>>>>>>>>>>>>>>> Callback HandleRewardBasedVideoRewarded");
 			resultCallback (AdsResult.Rewarded, null);
