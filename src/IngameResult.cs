@@ -55,7 +55,7 @@ public class IngameResult : MonoBehaviour
 	/// Turns the ad button off and hides its TweenAlpha child, which must exist. After this the
 	/// reward cannot be claimed again on this screen.
 	/// </summary>
-	void EnableButtonAD()
+	void DisableButtonAD()
 	{
 		TweenAlpha alpha = btAD.GetComponentInChildren<TweenAlpha>();
 		alpha.gameObject.SetActive( false );
@@ -69,13 +69,11 @@ public class IngameResult : MonoBehaviour
 	/// </summary>
 	IEnumerator ADProcess( int current, int target )
 	{
-		int value = 1;
+		int step = 1;
 		while ( current < target )
 		{
-			int c = current;
-
-			value = ( value + 2 );
-			current = ( c + value );
+			step = ( step + 2 );
+			current = ( current + step );
 
 			lbGold.text = CustomMathf.StringFormat( "+{0}", current );
 
@@ -115,7 +113,7 @@ public class IngameResult : MonoBehaviour
 
 		// 획득한 골드가 0인 경우 -> 광고 보기 버튼 비활성
 		if ( gold <= 0 )
-			EnableButtonAD();
+			DisableButtonAD();
 
 		FacebookManager.Instance.LogAppEvent ( "StageClear" , "Stage " + GameDataMgr.ingameData.enemyInfo.waveCount , "Stage-" + GameDataMgr.ingameData.enemyInfo.waveCount , true );
 	}
@@ -141,7 +139,7 @@ public class IngameResult : MonoBehaviour
 		
 		// The button is turned off before the ad starts, so a second tap cannot request another
 		// ad.
-		EnableButtonAD();
+		DisableButtonAD();
 
 		AdvertisementMgr.ShowAD ( ADResult );
 
@@ -161,8 +159,8 @@ public class IngameResult : MonoBehaviour
         // the same coins again.
         if (GameDataMgr.IsLoadedGame)
         {
-            string callData = PlayerPrefs.GetString("UserSaveIngameData", string.Empty);
-            GameDataMgr.IngameData ingameData = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(callData);
+            string savedJson = PlayerPrefs.GetString("UserSaveIngameData", string.Empty);
+            GameDataMgr.IngameData ingameData = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(savedJson);
             // A slot saved without a live run holds no round to zero.
             if (ingameData != null)
             {
@@ -181,7 +179,7 @@ public class IngameResult : MonoBehaviour
         {
             LobbyPopup.SetAcceptPopup(TableMgr.LocalizeString("nwCH"), delegate
             {
-                EnableButtonAD();
+                DisableButtonAD();
                 LobbyPopup.Hide();
             });
             return;
@@ -191,7 +189,7 @@ public class IngameResult : MonoBehaviour
 		if ( !AdMobMediationManager.Instance.CheckLoadReward() )
 		{
 			LobbyPopup.SetAcceptPopup( TableMgr.LocalizeString("adCH"), delegate {
-				EnableButtonAD();
+				DisableButtonAD();
 				LobbyPopup.Hide();
 				// The reward video is requested only after the button is off, so a late load does
 				// not reopen the offer.
@@ -235,7 +233,7 @@ public class IngameResult : MonoBehaviour
     public IEnumerator AddRewardAds( bool isSuccess )
     {
         yield return new WaitForSeconds(0.5f);
-        EnableButtonAD();
+        DisableButtonAD();
         UILoading.Hide();
 		if ( isSuccess )
 		{
