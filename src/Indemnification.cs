@@ -120,7 +120,7 @@ public class Indemnification : LobbyMono
             GameDataMgr.playerData.indemnificationTakeTicks = System.DateTime.Now.Ticks;
 
             // The count goes up only while the wait time read here is below 360.
-            if (360 > GameDataMgr.GetIndemnificationTiem)
+            if (GameDataMgr.IndemnificationMaxTime > GameDataMgr.GetIndemnificationTiem)
             {
                 GameDataMgr.playerData.indemnificationCount++;
             }
