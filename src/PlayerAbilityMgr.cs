@@ -634,11 +634,10 @@ public class PlayerAbilityMgr : SingletonMonoBehaviour<PlayerAbilityMgr>
             abilityRandomList.Remove(bind.aInfo.Id);
         }
 
-        string str = string.Empty;
+        string shownIds = string.Empty;
         for (int i = 0; i < listShowCase.Count; i++)
         {
-            string s = CustomMathf.StringFormat("{0}{1}", i != 0 ? ", " : string.Empty, listShowCase[i]);
-            str += s;
+            shownIds += CustomMathf.StringFormat("{0}{1}", i != 0 ? ", " : string.Empty, listShowCase[i]);
         }
         
         // Cleared so the next ShowCase fills from index 0.
