@@ -109,7 +109,7 @@ public class Logo : MonoBehaviour
         UILoading.StartTiming("씬 로딩", "로고->로비");
 
         // The integer Random.Range excludes its upper bound, so this loads scene 2 or 3.
-        GameDataMgr.currentLoadLevel = (GameDataMgr.Scene)(2 + Random.Range(0, 2));
+        GameDataMgr.currentLoadLevel = (GameDataMgr.Scene)((int)GameDataMgr.Scene.Lobby + Random.Range(0, 2));
         Application.LoadLevel( (int)GameDataMgr.currentLoadLevel );
     }
 
