@@ -97,21 +97,21 @@ public abstract class NpcCharacter : Character {
 		RestMoveSpeed(ability.GetAbilityLevel(NpcAbility.LevelValue.MoveSpeed) * 0.01f);
 		experience = (int)ability.GetAbilityOther(NpcAbility.OtherValue.Experience);
 		score = (int)ability.GetAbilityLevel(NpcAbility.LevelValue.Score);
-		int checkPosterity = 0;
+		int maxDropWeight = 0;
 		// Drop weights come from other values 1 to 9, keyed "drop001" to "drop009"; zero or
 		// negative weights are skipped.
 		for (int i = 1; i <= 9; ++i) {
-			int posterity = (int)ability.GetAbilityOther((NpcAbility.OtherValue)i);
-			if (posterity > 0) {
+			int dropWeight = (int)ability.GetAbilityOther((NpcAbility.OtherValue)i);
+			if (dropWeight > 0) {
 				// Calling SetAbility twice would add the same key again and throw.
-				dropList.Add(CustomMathf.StringFormat("drop{0:000}", i), posterity);
-				if (posterity > checkPosterity)
-					checkPosterity = posterity;
+				dropList.Add(CustomMathf.StringFormat("drop{0:000}", i), dropWeight);
+				if (dropWeight > maxDropWeight)
+					maxDropWeight = dropWeight;
 			}
 		}
 		// If every weight is under 100, "null" with weight 100 is added. With one item at 50, that
 		// item drops about one time in three.
-		if (checkPosterity < 100)
+		if (maxDropWeight < 100)
 			dropList.Add("null", 100);
 		Initialize();
 	}
@@ -147,8 +147,7 @@ public abstract class NpcCharacter : Character {
 		} else if ((currentDebuffs & Debuff.Stun) == 0 && !isUncontroll && isAnim) {
 			if (isHitType) {
 				// Chooses hit animation 0 or 1, since the upper bound is exclusive for ints.
-				int rand = Random.Range(0, 2);
-				npcAnimator.AnimType(CharacterAnimator.hashIds.HitType, rand);
+				npcAnimator.AnimType(CharacterAnimator.hashIds.HitType, Random.Range(0, 2));
 			}
 			npcAnimator.Hit();
 		}
