@@ -154,9 +154,9 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 		// A model name such as "mesh_skin" is split into a mesh and a skin. The split keeps only
 		// the first two parts.
 		if (skin.Contains("_")) {
-			string[] strs = skin.Split('_');
-			meshName = strs[0];
-			skin = strs[1];
+			string[] parts = skin.Split('_');
+			meshName = parts[0];
+			skin = parts[1];
 		}
 
 		// Rotates the spawned enemy around Y so it faces the player. Atan2(x, z) gives the yaw
@@ -247,12 +247,12 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
         }
         if (isPetOrder)
         {
-            List<NpcCharacter> l = new List<NpcCharacter>();
+            List<NpcCharacter> lowestOrderEnemies = new List<NpcCharacter>();
             for (int i = 0; i < list.Count; i++)
             {
-                if (list[i].ability.petOrder == petOrder) l.Add(list[i]);
+                if (list[i].ability.petOrder == petOrder) lowestOrderEnemies.Add(list[i]);
             }
-            list = l;
+            list = lowestOrderEnemies;
         }
         return list.ToArray();
     }
@@ -316,13 +316,11 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 		{
 			if (GameDataMgr.ingameData.enemyInfo.waveCount == 10)
 			{
-				string id = "YOUR_ACHIEVEMENT_ID_WAVE_10";
-				GameDataMgr.UnlockingAchievement(id);
+				GameDataMgr.UnlockingAchievement("YOUR_ACHIEVEMENT_ID_WAVE_10");
 			}
 			else if (GameDataMgr.ingameData.enemyInfo.waveCount == 20)
 			{
-				string id = "YOUR_ACHIEVEMENT_ID_WAVE_20";
-				GameDataMgr.UnlockingAchievement(id);
+				GameDataMgr.UnlockingAchievement("YOUR_ACHIEVEMENT_ID_WAVE_20");
 			}
 			checkAchievement = false;
 		}
@@ -449,8 +447,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr> {
 		// Uses an exact match, so the unlock fires once, on the 2000th kill.
 		if (enemyCount == 2000)
 		{
-			string ac_id = "YOUR_ACHIEVEMENT_ID_KILL_2000"; //KILL OVER 2000
-			GameDataMgr.UnlockingAchievement(ac_id);
+			GameDataMgr.UnlockingAchievement("YOUR_ACHIEVEMENT_ID_KILL_2000"); //KILL OVER 2000
 		}
     }
 }
