@@ -110,12 +110,12 @@ public class MoreGameManager : MonoBehaviour
 					string allowCountry = (string)jsonData["PACKAGE"][i]["AOS_ALLOW_CONTRY_CODE"];
 					string denyCountry = (string)jsonData["PACKAGE"][i]["AOS_DENY_CONTRY_CODE"];
 					
-					string[] allowPackages = allowCountry.Split('|');
-					string[] denyPackages = denyCountry.Split('|');
+					string[] allowCountries = allowCountry.Split('|');
+					string[] denyCountries = denyCountry.Split('|');
 					
-					for( int j = 0; j < allowPackages.Length; j++ )
+					for( int j = 0; j < allowCountries.Length; j++ )
 					{
-						if( allowPackages[j] != string.Empty && allowPackages[j] == Common.GetDeviceLangByAds())
+						if( allowCountries[j] != string.Empty && allowCountries[j] == Common.GetDeviceLangByAds())
 						{
 							isAllown = true;
 						}						
@@ -123,9 +123,9 @@ public class MoreGameManager : MonoBehaviour
 					
 					if( isAllown == false )
 					{
-						for( int j = 0; j < denyPackages.Length; j++ )
+						for( int j = 0; j < denyCountries.Length; j++ )
 						{					
-							if( denyPackages[j] != string.Empty && denyPackages[j] == Common.GetDeviceLangByAds())
+							if( denyCountries[j] != string.Empty && denyCountries[j] == Common.GetDeviceLangByAds())
 							{
 								isDeny = true;
 							}
