@@ -55,8 +55,7 @@ public class Common : MonoBehaviour
             if (null == _mainUICamera)
             {
                 // NameToLayer returns -1 when no layer has this name.
-                int layer = LayerMask.NameToLayer("UIMainCamera");
-                _mainUICamera = NGUITools.FindCameraForLayer(layer);
+                _mainUICamera = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("UIMainCamera"));
             }
             return _mainUICamera;
         }
@@ -193,14 +192,14 @@ public class Common : MonoBehaviour
 
     public static LanguageType GetSystemLanguage()
     {
-        string str = Prefs.GetString(PrefsKeys.Language, string.Empty);
+        string storedLang = Prefs.GetString(PrefsKeys.Language, string.Empty);
         LanguageType lang = LanguageType.English;
 
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(storedLang))
         {
             try
             {
-                lang = EnumUtil<LanguageType>.Parse(str);
+                lang = EnumUtil<LanguageType>.Parse(storedLang);
                 return lang;
             }
             catch (Exception)
