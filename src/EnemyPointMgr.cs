@@ -13,8 +13,7 @@ public class EnemyPointMgr : MonoBehaviour
 		{
 			GameObject obj = new GameObject("EnemyPointMgr");
 			// Parented to the main camera, so this needs Camera.main to exist.
-			Transform camera = Camera.main.transform;
-			obj.transform.parent = camera;
+			obj.transform.parent = Camera.main.transform;
 			
 			instance = obj.AddComponent<EnemyPointMgr>();
 		}

@@ -23,8 +23,8 @@ public class EnemyRuggerManAI : NpcAI {
 	protected override bool AIProcess() {
 		// Compares squared lengths, so no square root is needed; same range test as the base
 		// class.
-		bool a = direction.sqrMagnitude < Mathf.Pow(nav.stoppingDistance, 2);
-		if (a && !isAttackState) {
+		bool inRange = direction.sqrMagnitude < Mathf.Pow(nav.stoppingDistance, 2);
+		if (inRange && !isAttackState) {
 			StartCoroutine(AttackProcess());
 			// Set after starting the coroutine so the next frame does not start a second charge;
 			// cleared only at the end of AttackProcess.

@@ -16,8 +16,7 @@ public class NpcProjectiles : NpcRanged {
 	}
 
 	void ProjectileFinish(Vector3 pos) {
-		GameObject ebe = Instantiate(fragment, pos, Quaternion.identity);
-		EffectAciderGround eag = ebe.GetComponent<EffectAciderGround>();
+		EffectAciderGround eag = Instantiate(fragment, pos, Quaternion.identity).GetComponent<EffectAciderGround>();
 		// The pool deals this enemy's damage.
 		eag.SetEffect(0.5f, damage);
 	}
