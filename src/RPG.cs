@@ -49,10 +49,10 @@ public class RPG : Gun
         
         if (objFrontBlast == null || objBackBlast == null)
         {
-            objFrontBlast = (GameObject)Instantiate(prefabFrontBlast);
+            objFrontBlast = Instantiate(prefabFrontBlast);
             paFrontBlast = objFrontBlast.GetComponentsInChildren<ParticleSystem>();
 
-            objBackBlast = (GameObject)Instantiate(prefabBackBlast);
+            objBackBlast = Instantiate(prefabBackBlast);
             paBackBlast = objBackBlast.GetComponentsInChildren<ParticleSystem>();
         }
 

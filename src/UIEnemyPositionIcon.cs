@@ -25,8 +25,8 @@ public class UIEnemyPositionIcon : MonoBehaviour
 
 		// Fits the 1280x720 reference rectangle to the screen aspect, e.g. a 2:1 screen gives
 		// aspect 1.125 and a height of 640.
-		float clientWidth = (float)NGUITools.screenSize.x;
-		float clientHeight = (float)NGUITools.screenSize.y;
+		float clientWidth = NGUITools.screenSize.x;
+		float clientHeight = NGUITools.screenSize.y;
 		float aspect = clientWidth / clientHeight / (width / height);
 		if(aspect > 1f)
 			height = Mathf.RoundToInt(height / aspect);
