@@ -111,8 +111,7 @@ public class RadarController : MonoBehaviour
             EnemyList[i].radarDot.transform.localPosition = inRadarGroup.transform.localPosition - Dot2MeLocalPositon * zoomValue;
             if(radarRidus < Vector3.Distance(Vector3.zero,EnemyList[i].radarDot.transform.localPosition))
             {
-                Vector3 outDis = GetPosFromDistance(Vector3.zero, EnemyList[i].radarDot.transform.localPosition, radarOutRidus);
-                EnemyList[i].radarDot.transform.localPosition = outDis;
+                EnemyList[i].radarDot.transform.localPosition = GetPosFromDistance(Vector3.zero, EnemyList[i].radarDot.transform.localPosition, radarOutRidus);
             }
         }
 
@@ -124,8 +123,7 @@ public class RadarController : MonoBehaviour
             itemDot.Value.gameObject.transform.localPosition = inRadarGroup.transform.localPosition - Dot2MeLocalPositon * zoomValue;
             if (radarRidus < Vector3.Distance(Vector3.zero, itemDot.Value.gameObject.transform.localPosition))
             {
-                Vector3 outDis = GetPosFromDistance(Vector3.zero, itemDot.Value.gameObject.transform.localPosition, radarOutRidus);
-                itemDot.Value.gameObject.transform.localPosition = outDis;
+                itemDot.Value.gameObject.transform.localPosition = GetPosFromDistance(Vector3.zero, itemDot.Value.gameObject.transform.localPosition, radarOutRidus);
             }
         }
 

@@ -19,8 +19,7 @@ public class UIFadeInOut : MonoBehaviour
 				_instance = FindObjectOfType<UIFadeInOut>();
 				if(_instance == null)
 				{
-					GameObject obj = Instantiate(Resources.Load<GameObject>("FadeInOut"));
-					_instance = obj.GetComponent<UIFadeInOut>();
+					_instance = Instantiate(Resources.Load<GameObject>("FadeInOut")).GetComponent<UIFadeInOut>();
 				}
 			}
 			return _instance;

@@ -40,13 +40,11 @@ public class UISkillButton : MonoBehaviour {
             icon.spriteName = "UI_SKILL_13";
             // Set replaces any earlier click handler; an unknown skill id leaves icon and handler
             // unchanged.
-            EventDelegate t_func = new EventDelegate(IngameUIMgr.Instance, "ClickSkill1");
-            EventDelegate.Set(button.onClick, t_func);
+            EventDelegate.Set(button.onClick, new EventDelegate(IngameUIMgr.Instance, "ClickSkill1"));
             break;
         case ("nOC"):
             icon.spriteName = "UI_SKILL_14";
-            EventDelegate t_func2 = new EventDelegate(IngameUIMgr.Instance, "ClickSkill2");
-            EventDelegate.Set(button.onClick, t_func2);
+            EventDelegate.Set(button.onClick, new EventDelegate(IngameUIMgr.Instance, "ClickSkill2"));
             break;
         }
         // A negative remain disables the button, and the next Update enables it again.
