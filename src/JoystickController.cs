@@ -50,17 +50,17 @@ public class JoystickController : MonoBehaviour
     {
         isAttack = false;
 
-        Transform playerGameObject = SingletonMonoBehaviour<PlayerMgr>.Instance.transform;
+        Transform playerMgrTransform = SingletonMonoBehaviour<PlayerMgr>.Instance.transform;
         cameraTransform = Camera.main.transform;
-        initOffsetToPlayer = cameraTransform.position - playerGameObject.position;
+        initOffsetToPlayer = cameraTransform.position - playerMgrTransform.position;
         standardRotate = cameraTransform.eulerAngles;
         limitRotate = standardRotate;
         limitRotate.x = 75f;
-        Vector3 playerRadiusFlat = playerGameObject.position;
-        playerRadiusFlat.y = 0;
-        Vector3 cameraRadiusFlat = cameraTransform.position;
-        cameraRadiusFlat.y = 0;
-        standardDistance = (playerRadiusFlat - cameraRadiusFlat).magnitude;
+        Vector3 playerFlatPosition = playerMgrTransform.position;
+        playerFlatPosition.y = 0;
+        Vector3 cameraFlatPosition = cameraTransform.position;
+        cameraFlatPosition.y = 0;
+        standardDistance = (playerFlatPosition - cameraFlatPosition).magnitude;
     }
 
     // Update is called once per frame

@@ -52,7 +52,7 @@ public class Sniper : Gun
         if (joystickController == null)
             return;
 
-        bool tApress = joystickController.isAttack;
+        bool isAiming = joystickController.isAttack;
         Vector2 pos = joystickController.directionJoystick.Position;
         // The x axis is weighted by 1.5 before the radius is taken; with a stick at (1, 0) the
         // reticle goes 1.5 times maxAimlengt ahead.
@@ -60,7 +60,7 @@ public class Sniper : Gun
         float stickRadius = pos.magnitude;
 
 
-        aimController.isEnable = tApress;
+        aimController.isEnable = isAiming;
 
 
         if (aimController.isEnable)

@@ -37,11 +37,11 @@ public class UIAbilityCase : MonoBehaviour
 		{
 			// Text up to and including the first colon is drawn black, the rest in the second
 			// colour, e.g. "Damage: {0}" splits into "Damage:" and " {0}".
-			int length = valueexp.IndexOf(':');
-			if(length != -1)
+			int colonIndex = valueexp.IndexOf(':');
+			if(colonIndex != -1)
 			{
-				string front = valueexp.Remove(length +1);
-				string back = valueexp.Remove(0, length +1);
+				string front = valueexp.Remove(colonIndex +1);
+				string back = valueexp.Remove(0, colonIndex +1);
 				valueexp = CustomOption.StringFormat("[000000]{0}[0c10c7]{1}", front, back);
 			}
 

@@ -14,10 +14,10 @@ public class UIRootLobbyController : MonoBehaviour {
 		// Ratios are cut to three decimals, so 1920x1080 gives 1.777, equal to the 16:9 value, and
 		// counts as not wider.
 		float t_nowRatio = Mathf.Floor((((float)Screen.width / (float)Screen.height) * 1000)) / 1000;
-		float t_iPhoneXRatio = Mathf.Floor((16f/9f) * 1000)/1000;
+		float t_16by9Ratio = Mathf.Floor((16f/9f) * 1000)/1000;
 
 		// Fitting height on wider screens lets the width extend instead of shrinking the layout.
-		if (PlatformToolsManager.Instance.isiPhoneXDevice || t_iPhoneXRatio < t_nowRatio) {
+		if (PlatformToolsManager.Instance.isiPhoneXDevice || t_16by9Ratio < t_nowRatio) {
             for (int i=0; i<uiRoot.Length; i++) {
 				uiRoot [i].fitWidth = false;
 				uiRoot [i].fitHeight = true;
