@@ -71,11 +71,11 @@ public class PlayerCharacter : Character {
 	}
 
 	void SetValue() {
-		int health = MaxHealth;
+		int previousMaxHealth = MaxHealth;
 		MaxHealth = (int)characterAbility.GetValue(1, 0);
 		// A raised maximum raises the current health by the same amount.
-		if (health > 0 && MaxHealth > health)
-			Health += MaxHealth - health;
+		if (previousMaxHealth > 0 && MaxHealth > previousMaxHealth)
+			Health += MaxHealth - previousMaxHealth;
 		MoveSpeed = characterAbility.GetValue(1, 1) * 0.01f;
 		RestMoveSpeed(MoveSpeed);
 	}
