@@ -47,12 +47,12 @@ public class PetAI : MonoBehaviour {
 			return;
 		}
 		NpcCharacter target = null;
-		float targetDist = float.MaxValue;
+		float targetSqrDist = float.MaxValue;
 		foreach (NpcCharacter enemy in EnemyMgr.AreaFindEnemys(transform.position, attackRange, true)) {
-			float dist = (enemy.transform.position - transform.position).sqrMagnitude;
-			if (dist < targetDist) {
+			float sqrDist = (enemy.transform.position - transform.position).sqrMagnitude;
+			if (sqrDist < targetSqrDist) {
 				target = enemy;
-				targetDist = dist;
+				targetSqrDist = sqrDist;
 			}
 		}
 		if (target != null) {
