@@ -34,8 +34,8 @@ public class GameDataMgr : SingletonMonoBehaviour<GameDataMgr>
 	{
 		get
 		{
-			// Grows by 20 seconds for each count, capped at 360; for example, 5 counts give 100
-			// seconds and 30 counts give 360.
+			// Grows by 20 minutes for each count, capped at 360; for example, 5 counts give 100
+			// minutes and 30 counts give 360.
 			double waitTime = playerData.indemnificationCount * IndemnificationIntervalTime;
 			if (waitTime > IndemnificationMaxTime)
 			{

@@ -89,7 +89,7 @@ public class IngameMgr : MonoBehaviour
         CustomMathf.SetTimeScale(1.0f);
 
         // The integer Random.Range excludes its upper bound, so this picks scene 2 or 3 as Logo does.
-        GameDataMgr.currentLoadLevel = (GameDataMgr.Scene)(2 + Random.Range(0, 2));
+        GameDataMgr.currentLoadLevel = (GameDataMgr.Scene)((int)GameDataMgr.Scene.Lobby + Random.Range(0, 2));
         UIFadeInOut.FadeIn(null, string.Empty, 0.5f, 0.5f, false, false);
         Application.LoadLevel((int)GameDataMgr.currentLoadLevel);
     }

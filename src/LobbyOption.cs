@@ -189,7 +189,7 @@ public class LobbyOption : LobbyMono
 
 		lbCloudTime.text = string.Format("{0} : {1}",TableMgr.LocalizeString("tvyq"), GameDataMgr.optionData.cloudSaveTime);
 
-		if (GameDataMgr.optionData.languageCode == 0)
+		if (GameDataMgr.optionData.languageCode == (int)LanguageType.Korean)
 		{
 			this.goCouponButton.transform.Find("Label").GetComponent<UILabel>().text = "쿠폰 입력";
 		}
@@ -254,7 +254,7 @@ public class LobbyOption : LobbyMono
 		SetFont();
 
 		Debug.Log( TableMgr.CurrentLocalize );
-		if (GameDataMgr.optionData.languageCode == 0)
+		if (GameDataMgr.optionData.languageCode == (int)LanguageType.Korean)
 		{
 			this.goCouponButton.transform.Find("Label").GetComponent<UILabel>().text = "쿠폰 입력";
 		}
@@ -574,7 +574,7 @@ public class LobbyOption : LobbyMono
 	public void OnZenDeskURLOpen()
 	{
 		// Code 0 opens the Korean help pages. Every other language opens the English ones.
-		if (GameDataMgr.optionData.languageCode == 0)
+		if (GameDataMgr.optionData.languageCode == (int)LanguageType.Korean)
 		{
 			Application.OpenURL("https://help.example/hc/ko");
 		}
